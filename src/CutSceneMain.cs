@@ -1,0 +1,30 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Runs the level's opening cut scene: while it plays, the level sits on "CameraCutScene" with the
+/// player frozen. After cutSceneLength seconds the screen cover hands the level to the player with
+/// its "StartLevel" command, and the status turns "EndCutScene" (BossCutScene waits for it).
+/// </summary>
+public class CutSceneMain : MonoBehaviour
+{
+    public float cutSceneLength = 5f;
+    private string cutSceneStatus = "PlayCutScene";
+
+    void Start()
+    {
+        StartCoroutine(PlayCutScene());
+    }
+
+    IEnumerator PlayCutScene()
+    {
+        yield return new WaitForSeconds(cutSceneLength);
+        ApplicationData.ScreenCover("down", "StartLevel");
+        cutSceneStatus = "EndCutScene";
+    }
+
+    public string GetCutSceneStatus()
+    {
+        return cutSceneStatus;
+    }
+}
