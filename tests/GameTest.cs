@@ -70,4 +70,81 @@ public abstract class GameTest
 		Make("ImageForeground", typeof(RectTransform), typeof(Image));
 		MakeText("Text", Make("ButtonBonus", typeof(RectTransform), typeof(Button)).transform);
 	}
+
+	/// <summary>Gives every empty AudioClip field of a script a clip named after the field.</summary>
+	protected static void FillClips(Component script)
+	{
+		foreach (System.Reflection.FieldInfo f in script.GetType().GetFields())
+			if (f.FieldType == typeof(AudioClip) && f.GetValue(script) == null) f.SetValue(script, new AudioClip(f.Name));
+	}
+
+	/// <summary>A sprite of the given size.</summary>
+	protected static GameObject MakeSprite(string name, float width, float height, Transform parent = null, params Type[] components)
+	{
+		GameObject g = Make(name, parent, typeof(SpriteRenderer));
+		g.GetComponent<SpriteRenderer>().sprite = new Sprite(width, height);
+		foreach (Type t in components) g.AddComponent(t);
+		return g;
+	}
+
+	/// <summary>Registers and loads a level scene (such as "Level1_2") built as its scene holds it, then runs its first
+	/// frame. The current level's "WinItems" holds the given number of items; more adds the test's own objects.</summary>
+	protected static void LoadLevel(string scene = "Level1_1", int items = 3, Action<Transform> more = null)
+	{
+		StandIn.RegisterScene(scene, () => BuildLevel(scene, items, more));
+		StandIn.LoadScene(scene);
+		Run(StandIn.FrameTime);
+	}
+
+	/// <summary>The objects of a level scene; more gets the current level's object.</summary>
+	protected static void BuildLevel(string scene, int items, Action<Transform> more)
+	{
+		int part = int.Parse(scene.Substring(scene.IndexOf('_') + 1));
+		int level = ApplicationData.currentLevel == 1 ? 1 + ApplicationData.numLevelInPartCurrentWorld * (part - 1) : ApplicationData.currentLevel;
+		Transform all = Make("AllLevel").transform;
+		Transform current = Make("Level" + level, all).transform;
+		Transform winItems = Make("WinItems", current).transform;
+		for (int i = 0; i < items; i++) MakeSprite("Item" + i, 1, 1, winItems, typeof(BoxCollider2D)).GetComponent<BoxCollider2D>().isTrigger = true;
+		Make("WinItems", Make("Level" + (level % 12 + 1), all).transform);
+		MakeSprite("Viewport", 40, 20);
+
+		GameObject camera = Make("Main Camera", typeof(Camera), typeof(CameraFollow));
+		camera.tag = "MainCamera";
+		camera.transform.position = new Vector3(0, 0, -10);
+		GameObject player = MakeSprite("Player", 1, 1.5f, null, typeof(Rigidbody2D), typeof(Animator), typeof(PlayerControl), typeof(PlayerHealth));
+		player.tag = "Player";
+		player.transform.position = new Vector3(-5, 0, 0);
+
+		GameObject main = Make("LevelMain", typeof(LevelCondiotion), typeof(AudioSource), typeof(LevelMain), typeof(LevelAudio), typeof(LevelCamera), typeof(CanvasPause));
+		LevelAudio audio = main.GetComponent<LevelAudio>();
+		audio.audioMain = main.GetComponent<AudioSource>();
+		audio.audioEffect = Make("AudioEffect", typeof(AudioSource)).GetComponent<AudioSource>();
+		FillClips(audio);
+		main.GetComponent<LevelCamera>().MainCamera = camera.GetComponent<Camera>();
+		LevelMain levelMain = main.GetComponent<LevelMain>();
+		levelMain.rainy = StandIn.MakePrefab(Make("ParticleRain", typeof(Rainy)));
+		levelMain.windy = StandIn.MakePrefab(Make("ParticleWind", typeof(Windy)));
+		levelMain.rainy.GetComponent<Rainy>().enabled = false;
+		levelMain.windy.GetComponent<Windy>().enabled = false;
+		foreach (string particle in new[] { "particleCard", "particleShiny", "particleShinyBig", "particleGarbage", "particleBubbleSmall", "particleExplosion", "particleBlockBreak" })
+			typeof(LevelMain).GetField(particle).SetValue(levelMain, StandIn.MakePrefab(Make(particle, typeof(ParticleSystem), typeof(ParticleSystemAutoDestroy))));
+		levelMain.itemGift = StandIn.MakePrefab(MakeSprite("ItemGift", 1, 1, null, typeof(Rigidbody2D), typeof(BoxCollider2D)));
+
+		Transform hud = Make("CanvasHUD", typeof(RectTransform)).transform;
+		Transform hearts = Make("PanelHeartHealth", hud, typeof(RectTransform)).transform;
+		for (int i = 1; i <= 5; i++) Make("ImageHeart" + i, hearts, typeof(RectTransform), typeof(RawImage));
+		MakeText("TextSuccessIndicator", hud);
+		MakeText("TextCaution", hud).gameObject.SetActive(false);
+		Transform pause = Make("CanvasPause", typeof(RectTransform)).transform;
+		Transform objective = Make("PanelObjective", pause, typeof(RectTransform)).transform;
+		MakeText("TextObjective", objective);
+		MakeText("TextLevel", objective);
+		MakeText("TextObjectiveIndicator", objective);
+		Make("ImageObjective", objective, typeof(RectTransform), typeof(Image));
+		foreach (string button in new[] { "ButtonNext", "ButtonResume", "ButtonRestart", "ButtonQuit" }) Make(button, pause, typeof(RectTransform), typeof(Button));
+		MakeText("TextOnBoard", Make("ImageBoard", pause, typeof(RectTransform), typeof(Image)).transform);
+		Transform stars = Make("PanelStar", pause, typeof(RectTransform)).transform;
+		for (int i = 1; i <= 3; i++) Make("Star" + i, stars, typeof(RectTransform), typeof(RawImage));
+		if (more != null) more(current);
+	}
 }
