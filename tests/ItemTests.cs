@@ -1,0 +1,140 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ItemTests : GameTest
+{
+	static GameObject player { get { return GameObject.Find("Player"); } }
+	static Collider2D Box(GameObject g, string tag = null, bool trigger = true)
+	{
+		if (tag != null) g.tag = tag;
+		BoxCollider2D c = g.GetComponent<BoxCollider2D>() ?? g.AddComponent<BoxCollider2D>();
+		c.isTrigger = trigger;
+		return c;
+	}
+	static GameObject Thing(string name, Transform parent, Vector3 at, params Type[] types)
+	{
+		GameObject g = MakeSprite(name, 1, 1, parent, types);
+		g.transform.position = at;
+		return g;
+	}
+	static GameObject Prefab(string name, params Type[] types) { return StandIn.MakePrefab(MakeSprite(name, 1, 1, null, types)); }
+	static Can[] Cans(GameObject table) { return table.transform.Cast<Transform>().Select(t => t.GetComponent<Can>()).ToArray(); }
+	static string Hud { get { return GameObject.Find("TextSuccessIndicator").GetComponent<Text>().text; } }
+
+	[Fact]
+	public void PickupsAndPowerUps()
+	{
+		GameObject point = null, health = null, bubble = null, chilli = null, juggle = null, bomb = null, enemy = null, enemy2 = null;
+		LoadLevel("Level1_1", 5, level =>
+		{
+			point = Thing("ItemPoint", level, new Vector3(1, 0, 0), typeof(ItemPoint));
+			point.GetComponent<ItemPoint>().itemPoint = 2;
+			health = Thing("ItemHealth", level, Vector3.zero, typeof(ItemHealth));
+			bubble = Thing("ItemBubble", level, Vector3.zero, typeof(ItemBubble));
+			chilli = Thing("ItemChilli", level, Vector3.zero, typeof(ItemChilli));
+			juggle = Thing("ItemJuggling", level, Vector3.zero, typeof(ItemJuggling));
+			GameObject ring = Prefab("Juggling", typeof(Juggling));
+			Box(Thing("Ball", ring.transform, Vector3.right, typeof(JugglingBall)));
+			StandIn.MakePrefab(ring);
+			juggle.GetComponent<ItemJuggling>().juggling = ring;
+			enemy = Thing("Enemy", level, new Vector3(5, 0, 0), typeof(Rigidbody2D), typeof(EnemyHealth));
+			enemy2 = Thing("Enemy2", level, new Vector3(8, 0, 0), typeof(Rigidbody2D), typeof(EnemyHealth));
+			enemy2.GetComponent<EnemyHealth>().fullHealth = 2;
+			Box(enemy, "Enemy", false); Box(enemy2, "Enemy", false);
+			bomb = Thing("BombItem", level, new Vector3(7, 0, 0), typeof(Rigidbody2D), typeof(BombItem));
+			bomb.GetComponent<BombItem>().starBomb = Prefab("StarBomb", typeof(StarBombChild));
+		});
+		Run(1);
+		Collider2D body = player.GetComponent<Collider2D>();
+		point.SendMessage("OnTriggerEnter2D", body);
+		Run(0.2f);
+		Assert.Equal("2/5", Hud);
+		Assert.False(point);
+
+		PlayerHealth hp = player.GetComponent<PlayerHealth>();
+		hp.AddDamage(1, enemy);
+		health.SendMessage("OnTriggerStay2D", body);
+		Run(0.2f);
+		Assert.Equal(3, hp.currentHealth);
+		Assert.False(health);
+
+		bubble.SendMessage("OnTriggerStay2D", body);
+		chilli.SendMessage("OnTriggerStay2D", body);
+		Run(0.2f);
+		Assert.True(hp.GetStatus("strongMode"));
+		Assert.False(bubble); Assert.False(chilli);
+		Assert.NotNull(player.transform.Find("particleBubbleSmall(Clone)"));
+
+		juggle.SendMessage("OnTriggerStay2D", body);
+		Run(0.2f);
+		JugglingBall ball = All<JugglingBall>().Single();
+		ball.SendMessage("OnTriggerEnter2D", enemy2.GetComponent<Collider2D>());
+		ball.SendMessage("OnTriggerEnter2D", enemy.GetComponent<Collider2D>());
+		Run(0.2f);
+		Assert.False(enemy); Assert.True(enemy2); Assert.False(ball);
+
+		bomb.SendMessage("OnCollisionEnter2D", new Collision2D(enemy2.GetComponent<Collider2D>()));
+		Run(0.2f);
+		Assert.Equal(1, enemy2.GetComponent<EnemyHealth>().GetCurrentHealth());
+		Assert.False(bomb);
+		Assert.Single(All<StarBombChild>());
+	}
+
+	[Fact]
+	public void GoalObjectsScore()
+	{
+		GameObject lockObj = null, key = null, balloon = null, dart = null, table = null, card1 = null, card2 = null;
+		LoadLevel("Level1_1", 10, level =>
+		{
+			lockObj = Thing("KeyLock", level, new Vector3(3, 0, 0), typeof(KeyLock));
+			lockObj.GetComponent<KeyLock>().keyName = "Key";
+			lockObj.GetComponent<KeyLock>().itemPoint = 1;
+			key = Thing("Key", level, new Vector3(2, 0, 0), typeof(BoxCollider2D));
+			balloon = Thing("Balloon", level, new Vector3(0, 3, 0), typeof(Rigidbody2D), typeof(Balloon));
+			dart = Thing("Dart", level, new Vector3(0, 2, 0), typeof(Rigidbody2D), typeof(Dart));
+			Box(dart, null, false);
+			Box(Thing("Tip", dart.transform, new Vector3(0, 2.5f, 0)));
+			table = Thing("CanTable", level, new Vector3(6, 0, 0), typeof(CanTable));
+			for (int i = 0; i < 6; i++) Thing("Can" + i, table.transform, new Vector3(6, 1, 0), typeof(Rigidbody2D), typeof(Can));
+			card1 = Thing("Card1", level, new Vector3(-3, 0, 0), typeof(Card));
+			card2 = Thing("Card2", level, new Vector3(-4, 0, 0), typeof(Card));
+			card2.GetComponent<Card>().cardOrder = 2;
+			foreach (GameObject c in new[] { card1, card2 }) { Box(c); MakeSprite("Back", 1, 1, c.transform); }
+		});
+		Run(0.5f);
+		key.SendMessage("OnTriggerEnter2D", lockObj.GetComponent<Collider2D>());
+		lockObj.SendMessage("OnTriggerEnter2D", key.GetComponent<Collider2D>());
+		balloon.SendMessage("OnTriggerEnter2D", dart.transform.Find("Tip").GetComponent<Collider2D>());
+		foreach (Can can in Cans(table).Take(5))
+		{
+			can.transform.rotation = Quaternion.Euler(0, 0, 90);
+			can.SendMessage("OnTriggerEnter2D", player.GetComponent<Collider2D>());
+		}
+		Run(1.5f);
+		Assert.Equal("2/10", Hud);
+		Assert.False(lockObj); Assert.False(key); Assert.False(balloon); Assert.False(dart); Assert.True(table);
+		Can last = Cans(table).Last();
+		last.transform.rotation = Quaternion.Euler(0, 0, -90);
+		last.SendMessage("OnTriggerEnter2D", player.GetComponent<Collider2D>());
+		Run(1.5f);
+		Assert.Equal("3/10", Hud);
+		Assert.False(table);
+
+		PlayerHealth hp = player.GetComponent<PlayerHealth>();
+		Collider2D body = player.GetComponent<Collider2D>();
+		card2.SendMessage("OnTriggerEnter2D", body);
+		Run(0.2f);
+		Assert.Equal(2, hp.currentHealth);
+		Assert.True(card2);
+		card1.SendMessage("OnTriggerEnter2D", body);
+		Run(2);
+		card2.SendMessage("OnTriggerEnter2D", body);
+		Run(0.2f);
+		Assert.Equal("5/10", Hud);
+		Assert.False(card1); Assert.False(card2);
+		Assert.Equal(2, hp.currentHealth);
+	}
+}
