@@ -75,4 +75,52 @@ public class PartyTests : GameTest
 		Assert.Single(Application.openedURLs);
 		Assert.Equal("Bonus", SceneManager.GetActiveScene().name);
 	}
+
+	/// <summary>The party level: the championship marker and the time bomb (a child that eases toward the camera).</summary>
+	static void BuildParty()
+	{
+		BuildLevel("Level7_1", 3, level =>
+		{
+			Make("ObjectCheckAction", GameObject.Find("Player").transform, typeof(PlayerAction));
+			Make("ChampionShip", typeof(ChampionShip));
+			Make("TimeBomb", Make("TimeBombHolder", level).transform, typeof(Animator), typeof(AudioSource), typeof(EnemyTimeBomb)).GetComponent<EnemyTimeBomb>().workFor = EnemyTimeBomb.modes.ChampoinShip;
+		});
+	}
+
+	[Fact]
+	public void ChampionshipScoresEachPlayerAndRoundAndNamesTheWinner()
+	{
+		StandIn.RegisterScene("BonusPSelect", BuildPlayerSelect);
+		StandIn.RegisterScene("Level7_1", BuildParty);
+		StandIn.LoadScene("BonusPSelect");
+		Run(1.5f);
+		Click("PanelPlayerSelect2/Char2");
+		All<BonusPSelectMain>()[0].GoPlay();
+		Run(1.5f);
+		int[,] points = { { 0, 0, 0 }, { 0, 4, 1 }, { 0, 0, 6 }, { 0, 2, 0 } };
+		for (int round = 1; round <= 3; round++)
+			for (int player = 1; player <= 2; player++)
+			{
+				Assert.Equal("Level7_1", SceneManager.GetActiveScene().name);
+				Assert.Equal("bonus", ApplicationData.gameType);
+				Assert.Equal(player, ApplicationData.playerModelSelect);
+				EnemyTimeBomb bomb = All<EnemyTimeBomb>()[0];
+				bomb.SendMessage("OnBecameVisible");
+				Run(1.2f);
+				Assert.Equal("ROUND " + round + " : PLAYER " + player, GameObject.Find("CanvasHUD/TextCaution").GetComponent<Text>().text);
+				All<LevelMain>()[0].MakeItemPoint(points[round, player]);
+				bomb.SendMessage("MakePlayerDeath");
+				Run(5);
+				int health = GameObject.Find("Player").GetComponent<PlayerHealth>().currentHealth;
+				Assert.Equal(points[round, player] + health, ApplicationData.roundPlayerPoints[round, player]);
+				string[] winners = { "NEXT PLAYER GO!", "ROUND 1 : P1 WIN", "ROUND 2 : P2 WIN", "ALL 3 ROUNDS\nTHE WINNER IS P1" };
+				Assert.Equal(winners[player == 1 ? 0 : round], GameObject.Find("TextObjective").GetComponent<Text>().text);
+				if (round == 3 && player == 2) break;
+				Assert.NotNull(GameObject.Find("ButtonNext"));
+				All<CanvasPause>()[0].NexttLevel();
+				Run(1.5f);
+			}
+		Assert.Equal("SCORE\nROUND 1   P1=7  P2=4  [P1 WIN]\nROUND 2   P1=3  P2=9  [P2 WIN]\nROUND 3   P1=5  P2=3  [P1 WIN]", ApplicationData.scoreHistory);
+		Assert.Null(GameObject.Find("ButtonNext"));
+	}
 }
