@@ -137,4 +137,66 @@ public class ItemTests : GameTest
 		Assert.False(card1); Assert.False(card2);
 		Assert.Equal(2, hp.currentHealth);
 	}
+
+	/// <summary>A ticket booth group: checker (with its lock child), booth ticket and electric box.</summary>
+	static GameObject Booth(Transform level, float x, TicketChecker.modes mode)
+	{
+		Transform group = Make("Ride" + mode, level).transform;
+		GameObject checker = Thing("TicketChecker", group, new Vector3(x, 0, 0), typeof(TicketChecker));
+		Box(checker);
+		checker.GetComponent<TicketChecker>().workFor = mode;
+		Thing("Lock", checker.transform, new Vector3(x, 0, 0));
+		Transform booth = Make("BoothTicket", group).transform;
+		Thing("SoldOut", booth, new Vector3(x + 3, 0, 0));
+		Thing("Ticket", booth, new Vector3(x + 2, 1, 0), typeof(Rigidbody2D), typeof(Ticket)).GetComponent<Ticket>().randomTicketPos = false;
+		Make("ElectricBox", group, typeof(Animator)).GetComponent<Animator>().enabled = false;
+		return checker;
+	}
+	static void Deliver(GameObject checker)
+	{
+		GameObject ticket = checker.transform.parent.Find("BoothTicket/Ticket").gameObject;
+		checker.SendMessage("OnTriggerStay2D", Box(ticket, null, false));
+	}
+
+	[Fact]
+	public void TicketsOpenRides()
+	{
+		GameObject sky = null, invisible = null, haunted = null, platform = null, door = null;
+		LoadLevel("Level1_1", 3, level =>
+		{
+			sky = Booth(level, 0, TicketChecker.modes.SkyLift);
+			invisible = Booth(level, 6, TicketChecker.modes.InvisibleBlock);
+			haunted = Booth(level, -6, TicketChecker.modes.HauntedHouse);
+			Thing("InvisibleBlockBaseLight", level, Vector3.zero).GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
+			platform = Thing("Platform", level, new Vector3(0, -3, 0), typeof(PlatformHVMovement));
+			door = Thing("DoorHauntedHouse", level, new Vector3(-8, 0, 0), typeof(Animator), typeof(AudioSource), typeof(PolygonCollider2D), typeof(Door));
+			Make("DoorKey", door.transform);
+			Make("Enter", door.transform);
+		});
+		platform.SendMessage("OnBecameVisible");
+		Run(1);
+		Assert.Equal(new Vector3(0, -3, 0), platform.transform.position);
+		Assert.False(ApplicationData.isSkyLiftEnable);
+		door.SendMessage("OnCollisionEnter2D", new Collision2D(player.GetComponent<Collider2D>()));
+		Assert.False(door.GetComponent<PolygonCollider2D>().isTrigger);
+		Deliver(sky);
+		Deliver(invisible);
+		Deliver(haunted);
+		Run(4);
+		Assert.True(ApplicationData.isSkyLiftEnable);
+		Assert.True(ApplicationData.isInvisibleBlockEnable);
+		Assert.Equal(1f, GameObject.Find("InvisibleBlockBaseLight").GetComponent<SpriteRenderer>().color.a);
+		foreach (GameObject checker in new[] { sky, invisible, haunted })
+		{
+			Assert.Null(checker.transform.parent.Find("BoothTicket/Ticket"));
+			Assert.Equal(0, checker.transform.childCount);
+			Assert.True(checker.transform.parent.Find("ElectricBox").GetComponent<Animator>().enabled);
+		}
+		Assert.NotEqual(new Vector3(0, -3, 0), platform.transform.position);
+
+		Assert.False(door.transform.Find("DoorKey").gameObject.activeSelf);
+		door.SendMessage("OnCollisionEnter2D", new Collision2D(player.GetComponent<Collider2D>()));
+		Assert.True(door.GetComponent<PolygonCollider2D>().isTrigger);
+		Assert.True(door.GetComponent<Animator>().GetBool("toOpenDoor"));
+	}
 }
