@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -22,7 +23,7 @@ public class DestroyCanvasGamePad : MonoBehaviour
                     // ending Start early.
                     string filePosition = PlayerPrefs.GetString(child.name);
                     string[] readPos = filePosition.Split(',');
-                    child.position = new Vector3(float.Parse(readPos[0]), float.Parse(readPos[1]), float.Parse(readPos[2]));
+                    child.position = new Vector3(float.Parse(readPos[0], CultureInfo.InvariantCulture), float.Parse(readPos[1], CultureInfo.InvariantCulture), float.Parse(readPos[2], CultureInfo.InvariantCulture));
                 }
             }
 

@@ -30,7 +30,7 @@ public class TouchAdjustment : MonoBehaviour {
 
 	public void SavePostion(){
 		// Stored as "x,y,z" text under this object's name.
-		PlayerPrefs.SetString(gameObject.name, transform.position.x + "," + transform.position.y + "," + transform.position.z);
+		PlayerPrefs.SetString(gameObject.name, string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1},{2}", transform.position.x, transform.position.y, transform.position.z));
 		PlayerPrefs.Save();
 	}
 

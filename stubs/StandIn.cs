@@ -240,6 +240,7 @@ namespace UnityEngine
 		{
 			Object o = value as Object;
 			if (o != null) { Object mapped; return map.TryGetValue(o, out mapped) ? mapped : o; }
+			if (value is Events.UnityEvent) return Activator.CreateInstance(value.GetType()); // each copy gets its own event; listeners added in code are not copied
 			Array a = value as Array;
 			if (a == null) return value;
 			Array copy = (Array)a.Clone();
