@@ -199,4 +199,61 @@ public class ItemTests : GameTest
 		Assert.True(door.GetComponent<PolygonCollider2D>().isTrigger);
 		Assert.True(door.GetComponent<Animator>().GetBool("toOpenDoor"));
 	}
+
+	[Fact]
+	public void PlatformsAndProps()
+	{
+		GameObject box = null, board = null, rope = null, ladder = null;
+		LoadLevel("Level1_1", 3, level =>
+		{
+			box = Thing("CrackBox", level, new Vector3(0, 3, 0), typeof(CrackBox));
+			box.GetComponent<CrackBox>().giveItem = Prefab("Gift", typeof(ItemHealth));
+			Box(box, null, false);
+			board = Thing("Board", level, new Vector3(4, 0, 0), typeof(CountDestroy));
+			Box(board, null, false);
+			rope = Thing("Rope", level, new Vector3(8, 0, 0), typeof(PlatformRope));
+			Box(rope, null, false);
+			ladder = Thing("Ladder", level, new Vector3(-8, 0, 0), typeof(Ladder));
+			Box(ladder);
+		});
+		Run(1);
+		Collider2D feet = player.transform.Find("ObjectCheckAttack").GetComponent<Collider2D>();
+		Rigidbody2D body = player.GetComponent<Rigidbody2D>();
+		body.velocity = new Vector2(0, 1);
+		box.SendMessage("OnTriggerEnter2D", feet);
+		Assert.True(box);
+		body.velocity = new Vector2(0, -5);
+		box.SendMessage("OnTriggerEnter2D", feet);
+		Run(0.2f);
+		Assert.False(box);
+		Assert.True(body.velocity.y > 0);
+		Assert.Single(All<ItemHealth>());
+
+		Collision2D landing = new Collision2D(player.GetComponent<Collider2D>());
+		body.velocity = Vector2.zero;
+		for (int i = 0; i < 3; i++)
+		{
+			Assert.NotNull(board.GetComponent<Collider2D>());
+			board.SendMessage("OnCollisionEnter2D", landing);
+			Run(0.5f);
+		}
+		Assert.Null(board.GetComponent<Collider2D>());
+		Run(1);
+		Assert.False(board);
+
+		Collider2D ropeBox = rope.GetComponent<Collider2D>();
+		rope.SendMessage("OnCollisionStay2D", landing);
+		Run(0.2f);
+		Assert.InRange(ropeBox.offset.y, -ApplicationData.walkOnRopeLenght, -0.05f);
+		Run(0.3f);
+		Assert.True(ropeBox.offset.y < -50);
+		Run(0.3f);
+		Assert.Equal(0, ropeBox.offset.y);
+
+		GameObject block = Box(Thing("Stone", null, new Vector3(-8, 0, 0)), "CanPull").gameObject;
+		ladder.SendMessage("OnTriggerEnter2D", block.GetComponent<Collider2D>());
+		Assert.False(ladder.GetComponent<BoxCollider2D>().isTrigger);
+		ladder.SendMessage("OnTriggerExit2D", block.GetComponent<Collider2D>());
+		Assert.True(ladder.GetComponent<BoxCollider2D>().isTrigger);
+	}
 }
