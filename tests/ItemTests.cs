@@ -256,4 +256,54 @@ public class ItemTests : GameTest
 		ladder.SendMessage("OnTriggerExit2D", block.GetComponent<Collider2D>());
 		Assert.True(ladder.GetComponent<BoxCollider2D>().isTrigger);
 	}
+
+	[Fact]
+	public void BinocularsScope()
+	{
+		GameObject zone = null, scope = null;
+		LoadLevel("Level1_1", 3, level =>
+		{
+			GameObject.Find("Player").GetComponent<PlayerControl>().mainCamera = GameObject.Find("Main Camera").GetComponent<Camera>();
+			zone = Thing("Binoculars", level, new Vector3(-5, 0, 0), typeof(Binoculars));
+			Box(zone);
+			scope = Make("CanvasScope", typeof(RectTransform));
+			scope.SetActive(false);
+			zone.GetComponent<Binoculars>().canvasScope = scope;
+			zone.GetComponent<Binoculars>().focus = Prefab("Focus", typeof(Focus));
+			zone.GetComponent<Binoculars>().textCaution = GameObject.Find("CanvasHUD").transform.Find("TextCaution").gameObject;
+		});
+		Run(1);
+		Camera camera = GameObject.Find("Main Camera").GetComponent<Camera>();
+		Collider2D body = player.GetComponent<Collider2D>();
+		Vector3 at = player.transform.position;
+		Action press = () =>
+		{
+			Input.SetButton("Fire1", true);
+			Run(0.1f);
+			zone.SendMessage("OnTriggerStay2D", body);
+			Input.SetButton("Fire1", false);
+			Run(0.1f);
+			zone.SendMessage("OnTriggerStay2D", body);
+		};
+		press();
+		Assert.True(scope.activeSelf);
+		Assert.True(ApplicationData.isScope);
+		Assert.Equal(3, All<Focus>().Length);
+		Input.SetAxis("Horizontal", 1);
+		Vector3 view = camera.transform.position;
+		Run(0.5f);
+		Assert.Equal(ApplicationData.cameraSizeForScope, camera.orthographicSize);
+		Assert.True(camera.transform.position.x > view.x);
+		Assert.Equal(at, player.transform.position);
+		Assert.False(player.GetComponent<PlayerControl>().GetStatus("canMove"));
+		Input.SetAxis("Horizontal", 0);
+
+		press();
+		Run(0.1f);
+		Assert.False(scope.activeSelf);
+		Assert.False(ApplicationData.isScope);
+		Assert.Empty(All<Focus>());
+		Assert.True(player.GetComponent<PlayerControl>().GetStatus("canMove"));
+		Assert.Same(player, camera.GetComponent<CameraFollow>().target);
+	}
 }
