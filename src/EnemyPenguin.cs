@@ -26,6 +26,7 @@ public class EnemyPenguin : MonoBehaviour
     {
         facingRightOnStartValue = facingRightOnStart ? 1 : -1;
         iDirect = facingRightOnStartValue;
+        facingRight = (iDirect > 0) ? true : false;
         enemyRb = gameObject.GetComponent<Rigidbody2D>();
         // Remembered so pausing and resuming only toggle isKinematic on bodies that started
         // dynamic.

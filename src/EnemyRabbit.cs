@@ -28,6 +28,7 @@ public class EnemyRabbit : MonoBehaviour
     {
         facingRightOnStartValue = facingRightOnStart ? 1 : -1;
         iDirect = facingRightOnStartValue;
+        facingRight = (iDirect > 0) ? true : false;
 
         enemyRb = GetComponent<Rigidbody2D>();
         lastGroundedPos = transform.position;

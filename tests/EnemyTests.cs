@@ -1,0 +1,231 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class EnemyTests : GameTest
+{
+	static GameObject Player { get { return GameObject.Find("Player"); } }
+	static Collider2D Sensor { get { return Player.transform.Find("ObjectCheckAttack").GetComponent<Collider2D>(); } }
+	static string Hud { get { return GameObject.Find("TextSuccessIndicator").GetComponent<Text>().text; } }
+	static Text board;
+
+	/// <summary>Loads a level with the test's objects and keeps its board text, which the level hides.</summary>
+	static void Level(Action<Transform> more)
+	{
+		LoadLevel(more: t => { board = GameObject.Find("TextOnBoard").GetComponent<Text>(); more(t); });
+	}
+
+	/// <summary>A 1x1 sprite with a body at (x, y), tagged Enemy, with the given scripts.</summary>
+	static GameObject Body(string name, float x, float y, params Type[] scripts)
+	{
+		GameObject g = MakeSprite(name, 1, 1, null, typeof(Rigidbody2D), typeof(BoxCollider2D));
+		foreach (Type t in scripts) g.AddComponent(t);
+		g.tag = "Enemy";
+		g.transform.position = new Vector3(x, y, 0);
+		return g;
+	}
+
+	/// <summary>A solid box of the given size centred at (x, y).</summary>
+	static BoxCollider2D Block(string name, float x, float y, float w, float h)
+	{
+		BoxCollider2D box = Make(name, typeof(BoxCollider2D)).GetComponent<BoxCollider2D>();
+		box.size = new Vector2(w, h);
+		box.transform.position = new Vector3(x, y, 0);
+		return box;
+	}
+
+	/// <summary>Runs frames, moving the given bodies sideways by their velocity as the engine's solver would.</summary>
+	static void Walk(float seconds, params GameObject[] bodies)
+	{
+		for (int i = 0; i < Math.Round(seconds / StandIn.FrameTime); i++)
+		{
+			Run(StandIn.FrameTime);
+			foreach (GameObject g in bodies)
+				g.transform.position += new Vector3(g.GetComponent<Rigidbody2D>().velocity.x * StandIn.FrameTime, 0, 0);
+		}
+	}
+
+	[Fact]
+	public void StompTakesHeartsThenScoresAndStrongModeKillsOnContact()
+	{
+		GameObject enemy = null, other = null;
+		Level(t =>
+		{
+			enemy = Body("Enemy2", 10, 5, typeof(EnemyHealth));
+			enemy.GetComponent<EnemyHealth>().fullHealth = 2;
+			other = Body("Enemy1", 12, 5, typeof(EnemyHealth));
+			enemy.GetComponent<EnemyHealth>().itemPoint = other.GetComponent<EnemyHealth>().itemPoint = 1;
+		});
+		Run(0.2f);
+		Rigidbody2D playerRb = Player.GetComponent<Rigidbody2D>();
+		playerRb.velocity = new Vector2(0, -8);
+		enemy.SendMessage("OnTriggerEnter2D", Sensor);
+		Assert.Equal(Player.GetComponent<PlayerControl>().jumpForce, playerRb.velocity.y);
+		Assert.Equal(1, enemy.GetComponent<EnemyHealth>().GetCurrentHealth());
+		Run(3);
+		enemy.SendMessage("OnTriggerEnter2D", Sensor);
+		Run(0.1f);
+		Assert.False(enemy);
+		Assert.Equal("1/3", Hud);
+
+		other.SendMessage("OnCollisionEnter2D", new Collision2D(Player.GetComponent<Collider2D>()));
+		Assert.True(other);
+		Player.GetComponent<PlayerHealth>().MakeStrong();
+		other.SendMessage("OnCollisionEnter2D", new Collision2D(Player.GetComponent<Collider2D>()));
+		Run(0.1f);
+		Assert.False(other);
+		Assert.Equal("2/3", Hud);
+	}
+
+	[Fact]
+	public void WalkerTurnsAtLedgeAndWallStopsOffScreenAndFliersMove()
+	{
+		GameObject penguin = null, hourse = null, plane = null;
+		BoxCollider2D ground = null;
+		Level(t =>
+		{
+			ground = Block("Platform", 10, 4, 8, 1);
+			Block("Wall", 7, 5.5f, 0.4f, 2);
+			penguin = Body("Penguin", 10, 5, typeof(EnemyPenguin));
+			penguin.GetComponent<EnemyPenguin>().facingRightOnStart = true;
+			hourse = Body("Hourse", 0, -8, typeof(Hourse));
+			Make("CheckGround", hourse.transform, typeof(BoxCollider2D), typeof(SimpleCheckGround)).GetComponent<BoxCollider2D>().isTrigger = true;
+			plane = Body("Plane", 0, 8, typeof(EnemyPlane));
+		});
+		Rigidbody2D rb = penguin.GetComponent<Rigidbody2D>();
+		Walk(0.5f, penguin, plane);
+		Assert.Equal(10, penguin.transform.position.x);
+		Assert.Equal(0, plane.transform.position.x);
+
+		penguin.SendMessage("OnBecameVisible");
+		plane.SendMessage("OnBecameVisible");
+		Walk(0.5f, penguin);
+		Assert.True(rb.velocity.x > 0 && penguin.transform.position.x > 11);
+		Assert.True(plane.transform.position.x < -2);
+		Walk(1.5f, penguin);
+		Assert.True(rb.velocity.x < 0 && penguin.transform.position.x < 14.1f);
+		Walk(3, penguin);
+		Assert.True(rb.velocity.x > 0 && penguin.transform.position.x > 7.9f);
+		Walk(1, penguin);
+		penguin.SendMessage("OnBecameInvisible");
+		Walk(5.1f, penguin);
+		float x = penguin.transform.position.x;
+		Walk(1, penguin);
+		Assert.Equal(x, penguin.transform.position.x);
+		Assert.Equal(Vector2.zero, rb.velocity);
+
+		GameObject check = hourse.transform.GetChild(0).gameObject;
+		Rigidbody2D horseRb = hourse.GetComponent<Rigidbody2D>();
+		hourse.SendMessage("OnBecameVisible");
+		hourse.SendMessage("OnTriggerEnter2D", Sensor);
+		Run(0.3f);
+		Assert.Equal(Vector2.zero, horseRb.velocity);
+		check.SendMessage("OnTriggerEnter2D", ground);
+		Run(0.3f);
+		Assert.Equal(new Vector2(3.5f, 5.5f), horseRb.velocity);
+		check.SendMessage("OnTriggerExit2D", ground);
+		horseRb.velocity = Vector2.zero;
+		Run(0.3f);
+		Assert.Equal(Vector2.zero, horseRb.velocity);
+	}
+
+	[Fact]
+	public void RabbitStartingRightTurnsAtAWallAndHopsBack()
+	{
+		GameObject rabbit = null;
+		Level(t =>
+		{
+			Block("Platform", 10, -6, 8, 1);
+			Block("Wall", 14.6f, -4, 0.4f, 3);
+			rabbit = Body("Rabbit", 13, -5, typeof(EnemyRabbit));
+			rabbit.GetComponent<EnemyRabbit>().facingRightOnStart = true;
+		});
+		rabbit.SendMessage("OnBecameVisible");
+		Run(0.1f);
+		rabbit.SendMessage("ToggleJump");
+		Assert.True(rabbit.GetComponent<Rigidbody2D>().velocity.y > 0);
+		Walk(0.1f, rabbit);
+		Assert.True(rabbit.GetComponent<Rigidbody2D>().velocity.x > 0);
+		Walk(1.2f, rabbit);
+		Assert.True(rabbit.GetComponent<Rigidbody2D>().velocity.x < 0);
+		Assert.True(rabbit.transform.position.x < 14);
+	}
+
+	[Fact]
+	public void ShootersAndHazards()
+	{
+		GameObject cannon = null, tnt = null, explosion = null, water = null, bomb = null;
+		Level(t =>
+		{
+			cannon = Make("Cannon", typeof(AudioSource), typeof(EnemyCannon));
+			cannon.transform.position = new Vector3(5, -5, 0);
+			Make("GunTip", cannon.transform).transform.localPosition = new Vector3(0, 1, 0);
+			cannon.GetComponent<EnemyCannon>().waitTimeShoot = 1;
+			cannon.GetComponent<EnemyCannon>().cannonBullet = StandIn.MakePrefab(Body("Bullet", 0, 0, typeof(CannonBullet)));
+			tnt = Body("Tnt", 12, 5, typeof(EnemyTnt));
+			explosion = Make("Explosion", typeof(BoxCollider2D), typeof(EnemyExplosion));
+			water = Make("WaterToxic", typeof(BoxCollider2D), typeof(WaterToxic));
+			MakeSprite("DuckBicycle", 2, 1, water.transform).transform.localPosition = new Vector3(10, 0, 0);
+			bomb = Make("TimeBomb");
+			Make("Bomb", bomb.transform, typeof(Animator), typeof(AudioSource), typeof(EnemyTimeBomb));
+		});
+		cannon.SendMessage("OnBecameVisible");
+		Run(1.1f);
+		CannonBullet[] bullets = All<CannonBullet>();
+		Assert.Single(bullets);
+		Vector2 v = bullets[0].GetComponent<Rigidbody2D>().velocity;
+		Assert.True(v.x < 0 && v.y > 0);
+		Run(1);
+		Assert.Equal(2, All<CannonBullet>().Length);
+		Run(10);
+		Assert.False(tnt);
+		Assert.NotEmpty(All<ParticleSystem>());
+
+		PlayerHealth health = Player.GetComponent<PlayerHealth>();
+		Collider2D body = Player.GetComponent<Collider2D>();
+		explosion.SendMessage("OnTriggerEnter2D", body);
+		Run(0.2f);
+		Assert.Equal(2, health.currentHealth);
+		Run(2);
+		water.SendMessage("OnTriggerStay2D", body);
+		Run(0.2f);
+		Assert.Equal(1, health.currentHealth);
+		Run(2);
+		bomb.transform.GetChild(0).SendMessage("MakePlayerDeath");
+		Run(2);
+		Assert.Equal(0, health.currentHealth);
+		Assert.False(bomb);
+		Assert.Equal("TRY AGAIN", board.text);
+	}
+
+	[Fact]
+	public void RaceFlagScoresForThePlayerAndKillsWhenTheRivalWins()
+	{
+		GameObject flag = null, rival = null;
+		Action<Transform> race = t =>
+		{
+			Block("Track", 10, 4, 20, 1);
+			rival = Body("TukTukGirl", 2, 5, typeof(Animator), typeof(EnemyRacing));
+			flag = Make("VictoryFlag", typeof(BoxCollider2D), typeof(VictoryFlag));
+			flag.GetComponent<BoxCollider2D>().isTrigger = true;
+		};
+		Level(race);
+		flag.SendMessage("OnTriggerEnter2D", Player.GetComponent<Collider2D>());
+		flag.SendMessage("OnTriggerEnter2D", rival.GetComponent<Collider2D>());
+		Run(5);
+		Assert.Equal("1/3", Hud);
+		Assert.Equal(3, Player.GetComponent<PlayerHealth>().currentHealth);
+
+		Level(race);
+		rival.SendMessage("OnBecameVisible");
+		Walk(1, rival);
+		Assert.True(rival.transform.position.x > 4);
+		flag.SendMessage("OnTriggerEnter2D", rival.GetComponent<Collider2D>());
+		flag.SendMessage("OnTriggerEnter2D", Player.GetComponent<Collider2D>());
+		Run(6);
+		Assert.Equal("0/3", Hud);
+		Assert.Equal(0, Player.GetComponent<PlayerHealth>().currentHealth);
+		Assert.Equal("TRY AGAIN", board.text);
+	}
+}
