@@ -81,7 +81,6 @@ public class PartyTests : GameTest
 	{
 		BuildLevel("Level7_1", 3, level =>
 		{
-			Make("ObjectCheckAction", GameObject.Find("Player").transform, typeof(PlayerAction));
 			Make("ChampionShip", typeof(ChampionShip));
 			Make("TimeBomb", Make("TimeBombHolder", level).transform, typeof(Animator), typeof(AudioSource), typeof(EnemyTimeBomb)).GetComponent<EnemyTimeBomb>().workFor = EnemyTimeBomb.modes.ChampoinShip;
 		});
