@@ -22,6 +22,15 @@ public class ItemTests : GameTest
 	}
 	static GameObject Prefab(string name, params Type[] types) { return StandIn.MakePrefab(MakeSprite(name, 1, 1, null, types)); }
 	static Can[] Cans(GameObject table) { return table.transform.Cast<Transform>().Select(t => t.GetComponent<Can>()).ToArray(); }
+	/// <summary>Presses the action button; with an item, the player's hand touches it on that frame.</summary>
+	static void Action(Collider2D item = null)
+	{
+		Input.SetButton("Fire1", true);
+		Run(0.02f);
+		if (item != null) player.transform.Find("ObjectCheckAction").SendMessage("OnTriggerStay2D", item);
+		Input.SetButton("Fire1", false);
+		Run(0.02f);
+	}
 	static string Hud { get { return GameObject.Find("TextSuccessIndicator").GetComponent<Text>().text; } }
 
 	[Fact]
@@ -44,7 +53,8 @@ public class ItemTests : GameTest
 			enemy2 = Thing("Enemy2", level, new Vector3(8, 0, 0), typeof(Rigidbody2D), typeof(EnemyHealth));
 			enemy2.GetComponent<EnemyHealth>().fullHealth = 2;
 			Box(enemy, "Enemy", false); Box(enemy2, "Enemy", false);
-			bomb = Thing("BombItem", level, new Vector3(7, 0, 0), typeof(Rigidbody2D), typeof(BombItem));
+			bomb = Thing("BombItem", level, new Vector3(-4.5f, 0, 0), typeof(Rigidbody2D), typeof(BombItem));
+			Box(bomb, "CanHold", false);
 			bomb.GetComponent<BombItem>().starBomb = Prefab("StarBomb", typeof(StarBombChild));
 		});
 		Run(1);
@@ -75,7 +85,13 @@ public class ItemTests : GameTest
 		ball.SendMessage("OnTriggerEnter2D", enemy.GetComponent<Collider2D>());
 		Run(0.2f);
 		Assert.False(enemy); Assert.True(enemy2); Assert.False(ball);
+		Assert.Empty(All<Juggling>());
 
+		Action(bomb.GetComponent<Collider2D>());
+		Assert.Same(player.transform.Find("ObjectCheckAction"), bomb.transform.parent);
+		Action();
+		Assert.NotSame(player.transform.Find("ObjectCheckAction"), bomb.transform.parent);
+		Assert.True(bomb.GetComponent<Rigidbody2D>().velocity.y > 0);
 		bomb.SendMessage("OnCollisionEnter2D", new Collision2D(enemy2.GetComponent<Collider2D>()));
 		Run(0.2f);
 		Assert.Equal(1, enemy2.GetComponent<EnemyHealth>().GetCurrentHealth());
@@ -86,30 +102,35 @@ public class ItemTests : GameTest
 	[Fact]
 	public void GoalObjectsScore()
 	{
-		GameObject lockObj = null, key = null, balloon = null, dart = null, table = null, card1 = null, card2 = null;
+		GameObject lockObj = null, key = null, balloon = null, dart = null, table = null, ball = null, card1 = null, card2 = null;
 		LoadLevel("Level1_1", 10, level =>
 		{
 			lockObj = Thing("KeyLock", level, new Vector3(3, 0, 0), typeof(KeyLock));
 			lockObj.GetComponent<KeyLock>().keyName = "Key";
 			lockObj.GetComponent<KeyLock>().itemPoint = 1;
-			key = Thing("Key", level, new Vector3(2, 0, 0), typeof(BoxCollider2D));
+			key = Thing("Key", level, new Vector3(-4.5f, 0, 0), typeof(Rigidbody2D));
+			Box(key, "CanHold", false);
 			balloon = Thing("Balloon", level, new Vector3(0, 3, 0), typeof(Rigidbody2D), typeof(Balloon));
 			dart = Thing("Dart", level, new Vector3(0, 2, 0), typeof(Rigidbody2D), typeof(Dart));
 			Box(dart, null, false);
 			Box(Thing("Tip", dart.transform, new Vector3(0, 2.5f, 0)));
 			table = Thing("CanTable", level, new Vector3(6, 0, 0), typeof(CanTable));
+			ball = Thing("BaseBall", level, new Vector3(4, 1, 0), typeof(Rigidbody2D));
+			Box(ball, "CanHold", false);
 			for (int i = 0; i < 6; i++) Thing("Can" + i, table.transform, new Vector3(6, 1, 0), typeof(Rigidbody2D), typeof(Can));
 			card1 = Thing("Card1", level, new Vector3(-3, 0, 0), typeof(Card));
 			card2 = Thing("Card2", level, new Vector3(-4, 0, 0), typeof(Card));
 			card2.GetComponent<Card>().cardOrder = 2;
 			foreach (GameObject c in new[] { card1, card2 }) { Box(c); MakeSprite("Back", 1, 1, c.transform); }
 		});
-		Run(0.5f);
-		key.SendMessage("OnTriggerEnter2D", lockObj.GetComponent<Collider2D>());
+		Run(3.5f);
+		Action(key.GetComponent<Collider2D>());
+		Assert.Same(player.transform.Find("ObjectCheckAction"), key.transform.parent);
 		lockObj.SendMessage("OnTriggerEnter2D", key.GetComponent<Collider2D>());
 		balloon.SendMessage("OnTriggerEnter2D", dart.transform.Find("Tip").GetComponent<Collider2D>());
 		foreach (Can can in Cans(table).Take(5))
 		{
+			can.SendMessage("OnCollisionEnter2D", new Collision2D(ball.GetComponent<Collider2D>()));
 			can.transform.rotation = Quaternion.Euler(0, 0, 90);
 			can.SendMessage("OnTriggerEnter2D", player.GetComponent<Collider2D>());
 		}
@@ -121,7 +142,7 @@ public class ItemTests : GameTest
 		last.SendMessage("OnTriggerEnter2D", player.GetComponent<Collider2D>());
 		Run(1.5f);
 		Assert.Equal("3/10", Hud);
-		Assert.False(table);
+		Assert.False(table); Assert.False(ball);
 
 		PlayerHealth hp = player.GetComponent<PlayerHealth>();
 		Collider2D body = player.GetComponent<Collider2D>();
@@ -198,6 +219,10 @@ public class ItemTests : GameTest
 		door.SendMessage("OnCollisionEnter2D", new Collision2D(player.GetComponent<Collider2D>()));
 		Assert.True(door.GetComponent<PolygonCollider2D>().isTrigger);
 		Assert.True(door.GetComponent<Animator>().GetBool("toOpenDoor"));
+		door.SendMessage("OnTriggerExit2D", player.GetComponent<Collider2D>());
+		Run(1.1f);
+		Assert.False(door.GetComponent<PolygonCollider2D>().isTrigger);
+		Assert.False(door.GetComponent<Animator>().GetBool("toOpenDoor"));
 	}
 
 	[Fact]
@@ -305,5 +330,35 @@ public class ItemTests : GameTest
 		Assert.Empty(All<Focus>());
 		Assert.True(player.GetComponent<PlayerControl>().GetStatus("canMove"));
 		Assert.Same(player, camera.GetComponent<CameraFollow>().target);
+	}
+
+	[Fact]
+	public void WarpPipes()
+	{
+		GameObject a = null, b = null;
+		LoadLevel("Level1_1", 3, level =>
+		{
+			a = Thing("XA", level, new Vector3(-3, 0, 0), typeof(Rigidbody2D), typeof(WarpTube));
+			b = Thing("XB", level, new Vector3(10, 4, 0), typeof(Rigidbody2D), typeof(WarpTube));
+			foreach (GameObject pipe in new[] { a, b })
+			{
+				Box(Thing("WarpPoint", pipe.transform, pipe.transform.position + Vector3.up, typeof(AudioSource), typeof(WarpPoint)));
+				Make("PipeWheel", pipe.transform);
+			}
+		});
+		Run(1);
+		Collider2D body = player.GetComponent<Collider2D>();
+		a.transform.Find("WarpPoint").SendMessage("OnTriggerStay2D", body);
+		Run(0.1f);
+		Assert.Equal(b.transform.position, player.transform.position);
+		Assert.True(player.GetComponent<Rigidbody2D>().velocity.y > 0);
+		Assert.Equal(Quaternion.identity, b.transform.rotation);
+		b.transform.Find("WarpPoint").SendMessage("OnTriggerStay2D", body);
+		Run(0.1f);
+		Assert.Equal(b.transform.position, player.transform.position);
+		Run(2);
+		b.transform.Find("WarpPoint").SendMessage("OnTriggerStay2D", body);
+		Run(0.1f);
+		Assert.Equal(a.transform.position, player.transform.position);
 	}
 }
