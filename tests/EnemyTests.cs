@@ -200,6 +200,38 @@ public class EnemyTests : GameTest
 	}
 
 	[Fact]
+	public void ThrownIceCreamHurtsOnlyWhenItLandsFromAbove()
+	{
+		GameObject vendor = null;
+		Level(t =>
+		{
+			vendor = Make("IceCreamMan", typeof(Animator), typeof(IceCreamMan));
+			vendor.transform.position = new Vector3(5, 0, 0);
+			Make("SpawnPoint", vendor.transform).transform.localPosition = new Vector3(0, 1, 0);
+			vendor.GetComponent<IceCreamMan>().IceCream = StandIn.MakePrefab(Body("Scoop", 0, 0, typeof(IceCream)));
+		});
+		vendor.SendMessage("OnBecameVisible");
+		vendor.SendMessage("ThrowIceCream");
+		vendor.SendMessage("ThrowIceCream");
+		Run(0.02f);
+		IceCream[] scoops = All<IceCream>();
+		Assert.Equal(2, scoops.Length);
+		Assert.True(scoops[0].name == "IceCream" && scoops[0].GetComponent<Rigidbody2D>().velocity.y > 0);
+		Collision2D player = new Collision2D(Player.GetComponent<Collider2D>());
+		scoops[0].transform.position = new Vector3(-4, 0, 0);
+		scoops[0].SendMessage("OnCollisionEnter2D", player);
+		Run(0.2f);
+		Assert.Equal(3, Player.GetComponent<PlayerHealth>().currentHealth);
+		scoops[1].transform.position = new Vector3(-5, 1, 0);
+		scoops[1].SendMessage("OnCollisionEnter2D", player);
+		Run(0.2f);
+		Assert.Equal(2, Player.GetComponent<PlayerHealth>().currentHealth);
+		Assert.Equal(Vector2.zero, scoops[1].GetComponent<Rigidbody2D>().velocity);
+		Run(1);
+		Assert.Empty(All<IceCream>());
+	}
+
+	[Fact]
 	public void RaceFlagScoresForThePlayerAndKillsWhenTheRivalWins()
 	{
 		GameObject flag = null, rival = null;
