@@ -87,6 +87,7 @@ public class ApplicationData : MonoBehaviour {
 			allWorldInGame=2;
 			break;
 		}
+		if (gameVersion == 1) allWorldInGame = 1;
 	}
 
 

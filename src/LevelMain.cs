@@ -91,6 +91,7 @@ public class LevelMain : MonoBehaviour
 
         currentLevel = ApplicationData.currentLevel;
         currentWorld = ApplicationData.currentWorld;
+        numLevelCurrentWorld = ApplicationData.numLevelCurrentWorld;
 
         instancePanelHeartHealth = GameObject.Find("PanelHeartHealth").gameObject;
 
@@ -231,7 +232,6 @@ public class LevelMain : MonoBehaviour
             PlayerPrefs.SetInt("Level" + currentWorld + "-" + currentLevel, 1);
 
             // Clearing the last level of a world unlocks level 1 of the next world.
-            // numLevelCurrentWorld is never assigned in this class, so it stays 0.
             if (currentLevel == numLevelCurrentWorld)
             {
                 int nextWorld = currentWorld + 1;
