@@ -228,7 +228,7 @@ public class ItemTests : GameTest
 	[Fact]
 	public void PlatformsAndProps()
 	{
-		GameObject box = null, board = null, rope = null, ladder = null;
+		GameObject box = null, board = null, rope = null, ladder = null, star = null;
 		LoadLevel("Level1_1", 3, level =>
 		{
 			box = Thing("CrackBox", level, new Vector3(0, 3, 0), typeof(CrackBox));
@@ -239,9 +239,17 @@ public class ItemTests : GameTest
 			rope = Thing("Rope", level, new Vector3(8, 0, 0), typeof(PlatformRope));
 			Box(rope, null, false);
 			ladder = Thing("Ladder", level, new Vector3(-8, 0, 0), typeof(Ladder));
+			star = Thing("Star", level, Vector3.zero);
+			star.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0.5f);
+			star.AddComponent<Flash>();
 			Box(ladder);
 		});
-		Run(1);
+		Run(0.1f);
+		SpriteRenderer shine = star.GetComponent<SpriteRenderer>();
+		Assert.Equal(new Color(1, 1, 0, 0.5f), shine.color);
+		Run(0.2f);
+		Assert.Equal(new Color(1, 1, 1, 0.5f), shine.color);
+		Run(0.7f);
 		Collider2D feet = player.transform.Find("ObjectCheckAttack").GetComponent<Collider2D>();
 		Rigidbody2D body = player.GetComponent<Rigidbody2D>();
 		body.velocity = new Vector2(0, 1);
