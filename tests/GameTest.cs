@@ -11,7 +11,12 @@ public abstract class GameTest
 	protected GameTest()
 	{
 		StandIn.Reset();
-		typeof(ApplicationData).TypeInitializer.Invoke(null, null);
+		// The game's settings start afresh: ApplicationData's static initializer is run again.
+		System.Reflection.Emit.DynamicMethod reset = new System.Reflection.Emit.DynamicMethod("ResetApplicationData", null, Type.EmptyTypes, typeof(ApplicationData).Module, true);
+		System.Reflection.Emit.ILGenerator il = reset.GetILGenerator();
+		il.Emit(System.Reflection.Emit.OpCodes.Call, typeof(ApplicationData).TypeInitializer);
+		il.Emit(System.Reflection.Emit.OpCodes.Ret);
+		reset.Invoke(null, null);
 	}
 
 	/// <summary>An object with the given components, under an optional parent.</summary>
@@ -134,7 +139,7 @@ public abstract class GameTest
 		Transform hearts = Make("PanelHeartHealth", hud, typeof(RectTransform)).transform;
 		for (int i = 1; i <= 5; i++) Make("ImageHeart" + i, hearts, typeof(RectTransform), typeof(RawImage));
 		MakeText("TextSuccessIndicator", hud);
-		MakeText("TextCaution", hud).gameObject.SetActive(false);
+		MakeText("TextCaution", hud);
 		Transform pause = Make("CanvasPause", typeof(RectTransform)).transform;
 		Transform objective = Make("PanelObjective", pause, typeof(RectTransform)).transform;
 		MakeText("TextObjective", objective);

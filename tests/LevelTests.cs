@@ -9,15 +9,6 @@ public class LevelTests : GameTest
 {
 	/// <summary>The base's TypeInitializer.Invoke does not rerun ApplicationData's static initializer on this runtime
 	/// (values leak from earlier tests); a call emitted in IL does.</summary>
-	public LevelTests()
-	{
-		DynamicMethod reset = new DynamicMethod("ResetApplicationData", null, System.Type.EmptyTypes, typeof(ApplicationData).Module, true);
-		ILGenerator il = reset.GetILGenerator();
-		il.Emit(OpCodes.Call, typeof(ApplicationData).TypeInitializer);
-		il.Emit(OpCodes.Ret);
-		reset.Invoke(null, null);
-	}
-
 	static GameObject Player { get { return GameObject.Find("Player"); } }
 	static Collider2D PlayerBox { get { return Player.GetComponent<BoxCollider2D>(); } }
 	static CanvasPause Pause { get { return All<CanvasPause>()[0]; } }
@@ -148,7 +139,6 @@ public class LevelTests : GameTest
 			GameObject.Find("LevelMain").GetComponent<LevelCamera>().CameraCutScene = cut.GetComponent<Camera>();
 			Make("ParticleSnow", typeof(SnowFlake)).GetComponent<SnowFlake>().enabled = false;
 			Make("ParticleDust", typeof(Dusty)).GetComponent<Dusty>().enabled = false;
-			GameObject.Find("CanvasHUD").transform.Find("TextCaution").gameObject.SetActive(true); // Rainy finds it by path
 		});
 		Rainy rain = All<Rainy>().Single();
 		Rigidbody2D body = Player.GetComponent<Rigidbody2D>();
