@@ -38,9 +38,7 @@ public class WarpTube : MonoBehaviour {
 	void OnTriggerEnter2D(Collider2D other) {
 		if(other.tag == "PlayerCheckAttack"){
 			if(lockChild == null){
-				// The cancelled name differs in case from the scheduled ResetSpLayer, so this
-				// cancel does not stop it; the time check inside ResetSpLayer guards instead.
-				CancelInvoke("ResetSplayer");
+				CancelInvoke("ResetSpLayer");
 				mySR.sortingLayerName = "MediumObject";
 				pipeWheel.tag = "Untagged";
 				myRb.mass = 1000f;
@@ -61,7 +59,7 @@ public class WarpTube : MonoBehaviour {
 	}
 	void OnTriggerExit2D(Collider2D other) {
 		if(other.tag == "PlayerCheckAttack" && lockChild == null){
-			CancelInvoke("ResetSplayer");
+			CancelInvoke("ResetSpLayer");
 			Invoke("ResetSpLayer", 1);
 		}
 		// The lowering is skipped if the lift happened within the last second, so the point may
