@@ -176,22 +176,23 @@ public class BossTests : GameTest
 	public void WarpManJumpsToTheNextWarpPointEachTimeItIsHurt()
 	{
 		GameObject warpMan = null;
-		LoadLevel("Level1_12", 3, level =>
+		LoadLevel("Level1_1", 3, level =>
 		{
 			for (int i = 1; i <= 4; i++) Make("WarpPoint" + i).transform.position = new Vector3(i * 4, 5, 0);
 			warpMan = MakeSprite("WarpMan", 1, 2, null, typeof(Rigidbody2D), typeof(EnemyHealth), typeof(WarpMan));
-			warpMan.GetComponent<EnemyHealth>().fullHealth = 5;
+			warpMan.GetComponent<EnemyHealth>().fullHealth = 6;
 		});
 		GameObject player = GameObject.Find("Player");
 		EnemyHealth health = warpMan.GetComponent<EnemyHealth>();
 		Run(2.1f);
-		for (int i = 1; i <= 2; i++)
+		for (int i = 1; i <= 5; i++)
 		{
 			health.AddDamage(1);
 			Run(1);
-			Assert.Equal(new Vector3(i * 4, 5, 0), warpMan.transform.position);
-			Assert.False(player.GetComponent<PlayerControl>().GetStatus("canMove"));
-			Run(2);
+			// After the fourth point, further hits leave it there.
+			Assert.Equal(new Vector3(System.Math.Min(i, 4) * 4, 5, 0), warpMan.transform.position);
+			Assert.Equal(i > 4, player.GetComponent<PlayerControl>().GetStatus("canMove"));
+			Run(2.5f);
 			Assert.True(player.GetComponent<PlayerControl>().GetStatus("canMove"));
 			Assert.True(player.GetComponent<PlayerHealth>().GetStatus("canDamage"));
 		}
