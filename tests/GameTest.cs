@@ -62,12 +62,7 @@ public abstract class GameTest
 	/// <summary>The Home scene's objects.</summary>
 	protected static void BuildHome()
 	{
-		GameObject main = Make("HomeMain", typeof(AudioSource), typeof(HomeMain));
-		HomeMain home = main.GetComponent<HomeMain>();
-		home.audioMain = main.GetComponent<AudioSource>();
-		home.audioEffect = Make("AudioEffect", typeof(AudioSource)).GetComponent<AudioSource>();
-		home.audioClick = new AudioClip("click");
-		home.audioSpawn = new AudioClip("spawn");
+		MakeMenu<HomeMain>("HomeMain");
 		MakeText("TextVersion");
 		MakeText("TextSpecialVersion");
 		Make("ImageTitle", typeof(RectTransform), typeof(Image));
@@ -81,6 +76,17 @@ public abstract class GameTest
 	{
 		foreach (System.Reflection.FieldInfo f in script.GetType().GetFields())
 			if (f.FieldType == typeof(AudioClip) && f.GetValue(script) == null) f.SetValue(script, new AudioClip(f.Name));
+	}
+
+	/// <summary>A menu script with its audio sources and clips, on an object with an AudioSource.</summary>
+	protected static T MakeMenu<T>(string name) where T : Component
+	{
+		GameObject g = Make(name, typeof(AudioSource), typeof(T));
+		T script = g.GetComponent<T>();
+		script.GetType().GetField("audioMain").SetValue(script, g.GetComponent<AudioSource>());
+		script.GetType().GetField("audioEffect").SetValue(script, Make("AudioEffect", typeof(AudioSource)).GetComponent<AudioSource>());
+		FillClips(script);
+		return script;
 	}
 
 	/// <summary>A sprite of the given size.</summary>

@@ -192,16 +192,6 @@ public class MenuTests : GameTest
 		Assert.Equal("Lobby", Active);
 	}
 
-	/// <summary>A menu controller with its music source on itself, an effect source and its clips.</summary>
-	static T MakeMenu<T>(string name) where T : MonoBehaviour
-	{
-		GameObject main = Make(name, typeof(AudioSource), typeof(T));
-		foreach (string field in new[] { "audioMain", "audioEffect" })
-			typeof(T).GetField(field).SetValue(main.GetComponent<T>(), field == "audioMain" ? main.GetComponent<AudioSource>() : Make("AudioEffect", typeof(AudioSource)).GetComponent<AudioSource>());
-		typeof(T).GetField("audioClick").SetValue(main.GetComponent<T>(), new AudioClip("click"));
-		return main.GetComponent<T>();
-	}
-
 	static void BuildGamePad(bool inSetting)
 	{
 		GameObject pad = Make("CanvasGamePad", typeof(RectTransform), typeof(CanvasScaler), typeof(DestroyCanvasGamePad));

@@ -6,17 +6,6 @@ using Xunit;
 
 public class PartyTests : GameTest
 {
-	/// <summary>A menu script with its audio sources and clips, on an object with an AudioSource.</summary>
-	static T MakeMenu<T>(string name) where T : Component
-	{
-		GameObject g = Make(name, typeof(AudioSource), typeof(T));
-		T script = g.GetComponent<T>();
-		script.GetType().GetField("audioMain").SetValue(script, g.GetComponent<AudioSource>());
-		script.GetType().GetField("audioEffect").SetValue(script, Make("AudioEffect", typeof(AudioSource)).GetComponent<AudioSource>());
-		FillClips(script);
-		return script;
-	}
-
 	static void BuildBonus()
 	{
 		MakeMenu<BonusMain>("BonusMain");
