@@ -99,13 +99,12 @@ public class LevelCondiotion : MonoBehaviour
 
     }
     /// <summary>
-    /// Builds the key from gameWorldBase + world + "_" + level, e.g. base 100, world 1, level 3
-    /// gives "101_3". gameWorldBase is static and is set only in Awake, so a call before any Awake
-    /// has parsed a scene name uses base 0.
+    /// Builds the key from worldBase + world + "_" + level, e.g. base 100, world 1, level 3
+    /// gives "101_3". A level passes the base of its own scene name, the Lobby its episode's.
     /// </summary>
-    public static string TextObjective(int currentWorld, int currentLevel)
+    public static string TextObjective(int currentWorld, int currentLevel, int worldBase)
     {
-        switch (gameWorldBase + currentWorld + "_" + currentLevel)
+        switch (worldBase + currentWorld + "_" + currentLevel)
         {
             //world 1
             case "101_1":
@@ -299,7 +298,7 @@ public class LevelCondiotion : MonoBehaviour
     }
     private void LevelCondition()
     {
-        string textObjective = TextObjective(currentWorld, currentLevel);
+        string textObjective = TextObjective(currentWorld, currentLevel, gameWorldBase);
 
 
         GameObject winItems = GameObject.Find("Level" + currentLevel + "/WinItems");

@@ -226,7 +226,7 @@ public class LobbySelect : MonoBehaviour
         if (PlayerPrefs.HasKey("LevelObjective" + currentWorld + "-" + stringSceneNumber)) {
             GameObject.Find("TextObjectiveConfirm").GetComponent<Text>().text = PlayerPrefs.GetString("LevelObjective" + currentWorld + "-" + stringSceneNumber);
         } else {
-            GameObject.Find("TextObjectiveConfirm").GetComponent<Text>().text = LevelCondiotion.TextObjective(currentWorld, int.Parse(stringSceneNumber));
+            GameObject.Find("TextObjectiveConfirm").GetComponent<Text>().text = LevelCondiotion.TextObjective(currentWorld, int.Parse(stringSceneNumber), ApplicationData.gameWorldBase);
         }
     }
 

@@ -153,12 +153,21 @@ public class MenuTests : GameTest
 		Assert.Equal("x21", levels[11].instanceTextStarLock.text);
 		Click(levels[5].transform);
 		Assert.Equal("LEVEL 1 - 6", Find<Text>("TextLevelConfirm").text);
-		Assert.Equal(LevelCondiotion.TextObjective(1, 6), Find<Text>("TextObjectiveConfirm").text);
+		Assert.Equal("Catch ? Flying Balls.", Find<Text>("TextObjectiveConfirm").text);
 		Run(0.1f);
 		All<ConfirmGo>()[0].GoLevel();
 		Run(2);
 		Assert.Equal("Level1_2", Active);
 		Assert.Equal(6, ApplicationData.currentLevel);
+
+		// In an episode build the Lobby shows its episode's objective, not that of the last level's base.
+		for (int i = 0; i < 14; i++) StandIn.RegisterScene("Other" + i, () => { });
+		StandIn.LoadScene("Lobby");
+		Run(0.1f);
+		ApplicationData.gameWorldBase = 100; // the base SetGameEpisode gives episode A's product name
+		All<LobbySelect>()[0].nextWorld();
+		Click(LevelButtons()[2].transform);
+		Assert.Equal("Set ? Birds free.", Find<Text>("TextObjectiveConfirm").text);
 	}
 
 	[Fact]
