@@ -50,11 +50,13 @@ public class PlayerHealth : MonoBehaviour
 		}
         currentHealth = fullHealth;
 
-        // Health carried over a warp replaces full health only when it is positive.
+        // Health carried over a warp replaces full health only when it is positive, and only in
+        // the level the warp leads to.
         if (!ApplicationData.haveCutScene && ApplicationData.healthBeforeWarp > 0)
         {
             currentHealth = ApplicationData.healthBeforeWarp;
         }
+        ApplicationData.healthBeforeWarp = 0;
 
         Invoke("StartHUDUpdate", 0.5f);
 	}

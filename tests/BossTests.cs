@@ -219,5 +219,8 @@ public class BossTests : GameTest
 		Run(2);
 		Assert.Equal("LevelBoss1", SceneManager.GetActiveScene().name);
 		Assert.Equal(2, GameObject.Find("Player").GetComponent<PlayerHealth>().currentHealth);
+		// The carried health is for the boss level alone.
+		LoadLevel("Level1_1");
+		Assert.Equal(3, GameObject.Find("Player").GetComponent<PlayerHealth>().currentHealth);
 	}
 }
