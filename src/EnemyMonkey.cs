@@ -39,6 +39,7 @@ public class EnemyMonkey : MonoBehaviour
         // correct side.
         facingRightOnStartValue = facingRightOnStart ? 1 : -1;
         iDirect = facingRightOnStartValue;
+        facingRight = (iDirect > 0) ? true : false;
         if (target == null)
         { target = GameObject.Find("Player") as GameObject; }
         enemyRb = gameObject.GetComponent<Rigidbody2D>();
@@ -84,9 +85,6 @@ public class EnemyMonkey : MonoBehaviour
                 }
                 else if (!isGrounded || isBlocked)
                 {
-                    // facingRight starts false, so with facingRightOnStart false the first ledge
-                    // turns at once, but with it true the first ledge is walked past until
-                    // facingRight matches iDirect.
                     if ((iDirect > 0 && facingRight) || (iDirect < 0 && !facingRight))
                     {
                         iDirect *= -1;

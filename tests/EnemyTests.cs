@@ -81,7 +81,7 @@ public class EnemyTests : GameTest
 	[Fact]
 	public void WalkerTurnsAtLedgeAndWallStopsOffScreenAndFliersMove()
 	{
-		GameObject penguin = null, hourse = null, plane = null;
+		GameObject penguin = null, monkey = null, hourse = null, plane = null;
 		BoxCollider2D ground = null;
 		Level(t =>
 		{
@@ -89,6 +89,9 @@ public class EnemyTests : GameTest
 			Block("Wall", 7, 5.5f, 0.4f, 2);
 			penguin = Body("Penguin", 10, 5, typeof(EnemyPenguin));
 			penguin.GetComponent<EnemyPenguin>().facingRightOnStart = true;
+			Block("Branch", 30, 3.9f, 4, 1);
+			monkey = Body("Monkey", 30, 5, typeof(Animator), typeof(EnemyMonkey));
+			monkey.GetComponent<EnemyMonkey>().facingRightOnStart = true;
 			hourse = Body("Hourse", 0, -8, typeof(Hourse));
 			Make("CheckGround", hourse.transform, typeof(BoxCollider2D), typeof(SimpleCheckGround)).GetComponent<BoxCollider2D>().isTrigger = true;
 			plane = Body("Plane", 0, 8, typeof(EnemyPlane));
@@ -114,6 +117,10 @@ public class EnemyTests : GameTest
 		Walk(1, penguin);
 		Assert.Equal(x, penguin.transform.position.x);
 		Assert.Equal(Vector2.zero, rb.velocity);
+
+		monkey.SendMessage("OnBecameVisible");
+		Walk(0.6f, monkey);
+		Assert.True(monkey.GetComponent<Rigidbody2D>().velocity.x < 0 && monkey.transform.position.x < 31.5f);
 
 		GameObject check = hourse.transform.GetChild(0).gameObject;
 		Rigidbody2D horseRb = hourse.GetComponent<Rigidbody2D>();
