@@ -75,7 +75,7 @@ public class EnterExit : MonoBehaviour {
         // about 2 seconds.
         fadeFinish = true;
         root.GetComponent<AudioSource>().Stop();
-        root.GetComponent<AudioSource>().volume = 1;
+        root.GetComponent<AudioSource>().volume = (inOrOut == "FadeIn") ? 0 : 1;
 		
 		yield return new WaitForSeconds(waitForSec);
 		

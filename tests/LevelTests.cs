@@ -202,6 +202,13 @@ public class LevelTests : GameTest
 		audio.PlaySound("audioJump");
 		audio.PlaySound("noSuchSound");
 		Assert.Equal(new[] { audio.audioJump, audio.audioLoss }, audio.audioEffect.playedOneShots.Skip(audio.audioEffect.playedOneShots.Count - 2));
+		// Entering a room fades its ambience in from silence.
+		AudioSource room = Make("Room", typeof(AudioSource)).GetComponent<AudioSource>();
+		GameObject enter = Make("RoomEnter", room.transform, typeof(BoxCollider2D), typeof(EnterExit));
+		Run(0.02f);
+		enter.SendMessage("OnTriggerEnter2D", PlayerBox);
+		Run(0.3f);
+		Assert.True(room.isPlaying && room.volume < 0.5f);
 		AudioSource other = Make("Water", typeof(AudioSource)).GetComponent<AudioSource>();
 		audio.FadeOutAudio(1);
 		Run(2.1f);
