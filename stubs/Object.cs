@@ -240,10 +240,9 @@ namespace UnityEngine
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
-			Vector3 v = Quaternion.Inverse(rotation) * (p - position);
-			Vector3 s = lossyScale;
-			return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
+			return Divide(Quaternion.Inverse(rotation) * (p - position), lossyScale);
 		}
+		static Vector3 Divide(Vector3 v, Vector3 s) { return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z); }
 
 		public void Rotate(Vector3 eulers) { localRot = localRot * Quaternion.Euler(eulers); }
 		public void Rotate(Vector3 axis, float angle) { localRot = localRot * Quaternion.AngleAxis(angle, axis); }
@@ -254,10 +253,11 @@ namespace UnityEngine
 		{
 			Vector3 pos = position;
 			Quaternion rot = rotation;
+			Vector3 scl = lossyScale;
 			if (parentTransform != null) parentTransform.children.Remove(this);
 			parentTransform = p;
 			if (p != null) p.children.Add(this);
-			if (worldPositionStays) { position = pos; rotation = rot; }
+			if (worldPositionStays) { position = pos; rotation = rot; localScl = p == null ? scl : Divide(scl, p.lossyScale); }
 		}
 
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }

@@ -177,6 +177,7 @@ public class LevelTests : GameTest
 		Transform background = GameObject.Find("Background").transform;
 		float camX = cam.transform.position.x, backgroundX = background.position.x;
 		Assert.Equal(10, background.childCount);
+		Near(background.GetChild(1).position.x - background.GetChild(0).position.x, background.GetChild(0).GetComponent<SpriteRenderer>().bounds.size.x);
 		for (int i = 0; i < 150; i++)
 		{
 			Player.transform.position += new Vector3(0.5f, -0.5f, 0);
