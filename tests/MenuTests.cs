@@ -10,6 +10,8 @@ public class MenuTests : GameTest
 	static string Active { get { return SceneManager.GetActiveScene().name; } }
 	static T Find<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
 	static void Click(Transform button) { button.GetComponent<Button>().onClick.Invoke(); }
+	/// <summary>Registers enough other scenes for the full edition: fewer than 15 in the build is the demo.</summary>
+	static void FullEdition() { for (int i = 0; i < 14; i++) StandIn.RegisterScene("Other" + i, () => { }); }
 
 	[Fact]
 	public void HomeInTheDemoSendsBonusToTheStoreMutesSavedMusicAndTogglesTheUnlockCheat()
@@ -161,7 +163,7 @@ public class MenuTests : GameTest
 		Assert.Equal(6, ApplicationData.currentLevel);
 
 		// In an episode build the Lobby shows its episode's objective, not that of the last level's base.
-		for (int i = 0; i < 14; i++) StandIn.RegisterScene("Other" + i, () => { });
+		FullEdition();
 		StandIn.LoadScene("Lobby");
 		Run(0.1f);
 		ApplicationData.gameWorldBase = 100; // the base SetGameEpisode gives episode A's product name
@@ -185,7 +187,7 @@ public class MenuTests : GameTest
 		Run(1);
 		Assert.Equal("LevelDemo", Active);
 
-		for (int i = 0; i < 14; i++) StandIn.RegisterScene("Other" + i, () => { });
+		FullEdition();
 		StandIn.LoadScene("Lobby");
 		Run(0.1f);
 		Click(GameObject.Find("PanelWeatherSelect").transform.GetChild(2));
