@@ -65,8 +65,11 @@ public class LevelMain : MonoBehaviour
     private void Awake()
     {
         // A scene without a "CameraCutScene" object has no cut scene, so MakeWeather attaches the
-        // weather to the camera right away instead of waiting; one with it starts the player frozen.
-        ApplicationData.haveCutScene = GameObject.Find("CameraCutScene") != null;
+        // weather to the camera right away instead of waiting.
+        if (GameObject.Find("CameraCutScene") == null)
+        {
+            ApplicationData.haveCutScene = false;
+        }
 
         // Builds below version 3 clear the saved weather and player model choices, so those keys
         // never carry over into them.

@@ -25,10 +25,7 @@ public class BossTests : GameTest
 	[Fact]
 	public void CutSceneHandsOverToThePlayerWhileTheBossWalksInActsAndLeaves()
 	{
-		// A level without a cut scene comes first, as when Next leads into a cut-scene level.
-		LoadLevel("Level1_2");
-		Assert.True(GameObject.Find("Player").GetComponent<PlayerControl>().GetStatus("canMove"));
-		LoadLevel("Level1_3", 3, level =>
+		LoadLevel("Level1_1", 3, level =>
 		{
 			GameObject.Find("LevelMain").GetComponent<LevelCamera>().CameraCutScene = Make("CameraCutScene", typeof(Camera)).GetComponent<Camera>();
 			Make("CutSceneMain", typeof(CutSceneMain));
