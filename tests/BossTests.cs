@@ -87,6 +87,18 @@ public class BossTests : GameTest
 		Assert.Equal(2, player.GetComponent<PlayerHealth>().currentHealth);
 		Assert.False(bossAnimator.GetBool("toAction"));
 		Assert.True(bossRb.velocity.x > 0);
+
+		// Next from a level without a cut scene: the cut-scene level starts at once, on the main camera with the player free.
+		LoadLevel("Level1_2");
+		LoadLevel("Level1_3", 3, level =>
+		{
+			GameObject.Find("LevelMain").GetComponent<LevelCamera>().CameraCutScene = Make("CameraCutScene", typeof(Camera)).GetComponent<Camera>();
+			Make("CutSceneMain", typeof(CutSceneMain));
+		});
+		Run(0.1f);
+		Assert.True(GameObject.Find("Main Camera").GetComponent<Camera>().enabled && !GameObject.Find("CameraCutScene").GetComponent<Camera>().enabled);
+		Assert.True(GameObject.Find("Player").GetComponent<PlayerControl>().GetStatus("canMove"));
+		Assert.Equal("EndCutScene", GameObject.Find("CutSceneMain").GetComponent<CutSceneMain>().GetCutSceneStatus());
 	}
 
 	[Fact]
