@@ -21,15 +21,16 @@ public class CutSceneMain : MonoBehaviour
 
     IEnumerator PlayCutScene()
     {
-        if (!ApplicationData.haveCutScene)
+        if (ApplicationData.haveCutScene)
+        {
+            yield return new WaitForSeconds(cutSceneLength);
+            ApplicationData.ScreenCover("down", "StartLevel");
+        }
+        else
         {
             yield return null;
             GameObject.Find("LevelMain").GetComponent<LevelCamera>().SwitchToMainCamera();
-            cutSceneStatus = "EndCutScene";
-            yield break;
         }
-        yield return new WaitForSeconds(cutSceneLength);
-        ApplicationData.ScreenCover("down", "StartLevel");
         cutSceneStatus = "EndCutScene";
     }
 
