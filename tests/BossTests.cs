@@ -22,13 +22,19 @@ public class BossTests : GameTest
 		return boss;
 	}
 
+	/// <summary>The level's cut-scene camera and the CutSceneMain that runs it.</summary>
+	static void MakeCutScene()
+	{
+		GameObject.Find("LevelMain").GetComponent<LevelCamera>().CameraCutScene = Make("CameraCutScene", typeof(Camera)).GetComponent<Camera>();
+		Make("CutSceneMain", typeof(CutSceneMain));
+	}
+
 	[Fact]
 	public void CutSceneHandsOverToThePlayerWhileTheBossWalksInActsAndLeaves()
 	{
 		LoadLevel("Level1_1", 3, level =>
 		{
-			GameObject.Find("LevelMain").GetComponent<LevelCamera>().CameraCutScene = Make("CameraCutScene", typeof(Camera)).GetComponent<Camera>();
-			Make("CutSceneMain", typeof(CutSceneMain));
+			MakeCutScene();
 			boss = MakeBoss(10, typeof(BossCutScene));
 			boss.GetComponent<BossCutScene>().numberActionPerActionTime = 3;
 			stop = Make("BossStopPoint", typeof(BoxCollider2D));
@@ -90,11 +96,7 @@ public class BossTests : GameTest
 
 		// Next from a level without a cut scene: the cut-scene level starts at once, on the main camera with the player free.
 		LoadLevel("Level1_2");
-		LoadLevel("Level1_3", 3, level =>
-		{
-			GameObject.Find("LevelMain").GetComponent<LevelCamera>().CameraCutScene = Make("CameraCutScene", typeof(Camera)).GetComponent<Camera>();
-			Make("CutSceneMain", typeof(CutSceneMain));
-		});
+		LoadLevel("Level1_3", 3, level => MakeCutScene());
 		Run(0.1f);
 		Assert.True(GameObject.Find("Main Camera").GetComponent<Camera>().enabled && !GameObject.Find("CameraCutScene").GetComponent<Camera>().enabled);
 		Assert.True(GameObject.Find("Player").GetComponent<PlayerControl>().GetStatus("canMove"));
