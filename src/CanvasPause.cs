@@ -93,6 +93,7 @@ public class CanvasPause : MonoBehaviour {
                 countEscape++;
                 if (countEscape >= 5) {
                     QuitLevel();                    
+                    return;
                 }
             }
             else {

@@ -126,6 +126,17 @@ public class LevelTests : GameTest
 		Assert.Equal(1, Time.timeScale);
 		Assert.False(Pause.canvasPause.activeSelf);
 		Assert.True(Pause.canvasHUD.activeSelf);
+		// Five more quick presses quit to the Lobby with time running.
+		for (int i = 0; i < 5; i++)
+		{
+			Input.SetButton("Cancel", true);
+			Run(0.02f);
+			Input.SetButton("Cancel", false);
+			Run(0.02f);
+		}
+		Assert.Equal(1, Time.timeScale);
+		Run(1);
+		Assert.Equal("Lobby", Active);
 	}
 
 	[Fact]
