@@ -74,7 +74,7 @@ public class EnterExit : MonoBehaviour {
         // Each step adds or removes 0.2 / 2 = 0.1 volume every 0.2 seconds, so a full fade takes
         // about 2 seconds.
         fadeFinish = true;
-        root.GetComponent<AudioSource>().Stop();
+        if (inOrOut == "FadeIn") root.GetComponent<AudioSource>().Stop();
         root.GetComponent<AudioSource>().volume = (inOrOut == "FadeIn") ? 0 : 1;
 		
 		yield return new WaitForSeconds(waitForSec);

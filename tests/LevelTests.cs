@@ -235,5 +235,14 @@ public class LevelTests : GameTest
 		Run(3.1f);
 		Assert.Same(audio.audioLevel, audio.audioMain.clip);
 		Assert.Equal(1f, audio.audioMain.pitch);
+		// Leaving it fades the ambience out before stopping it.
+		GameObject exit = Make("RoomExit", room.transform, typeof(BoxCollider2D), typeof(EnterExit));
+		exit.GetComponent<EnterExit>().enterOrExit = EnterExit.choices.Exit;
+		Run(0.02f);
+		exit.SendMessage("OnTriggerEnter2D", PlayerBox);
+		Run(0.3f);
+		Assert.True(room.isPlaying && room.volume > 0.5f);
+		Run(2.2f);
+		Assert.False(room.isPlaying);
 	}
 }
