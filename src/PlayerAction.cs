@@ -174,6 +174,8 @@ public class PlayerAction : MonoBehaviour {
 					//clamp hor force
 					if(this.myRbX > 5)
 						this.myRbX = 5;
+					else if(this.myRbX < -5)
+						this.myRbX = -5;
 					
 					// Velocity is cleared first so the force alone sets the throw.
 					itemHolding.GetComponent<Rigidbody2D>().velocity = Vector2.zero;

@@ -145,6 +145,21 @@ public class PlayerTests : GameTest
 		Assert.Null(box.transform.parent);
 		Assert.True(box.GetComponent<Rigidbody2D>().velocity.x > 0);
 		Assert.False(box.GetComponent<Rigidbody2D>().isKinematic);
+		// The fastest character running left throws no harder than to the right.
+		PlayerPrefs.SetInt("PlayerModelSelect", 3);
+		LoadLevel(more: l => Thing("Box", "CanHold", -5.5f, typeof(Rigidbody2D)));
+		Run(0.1f);
+		box = GameObject.Find("Box").GetComponent<Collider2D>();
+		Sensor("ObjectCheckGrounded").SendMessage("OnTriggerEnter2D", Thing("Ground", "Untagged", -5));
+		Input.SetButton("Fire1", true);
+		Run(StandIn.FrameTime);
+		Sensor("ObjectCheckAction").SendMessage("OnTriggerStay2D", box);
+		Input.SetButton("Fire1", false);
+		Input.SetAxis("Horizontal", -1);
+		Run(0.3f);
+		Press("Fire1");
+		Input.SetAxis("Horizontal", 0);
+		Assert.Equal(-5 * 180 * StandIn.FrameTime, box.GetComponent<Rigidbody2D>().velocity.x, 3);
 
 		foreach (int character in new[] { 1, 2 })
 		{
