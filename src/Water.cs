@@ -21,6 +21,7 @@ public class Water : MonoBehaviour {
 	private AudioSource myAudio;
 	public int secondsToFadeSound = 5;
 	private bool fadeFinish;
+	private IEnumerator fadeSound;
 	
 
 	private bool isInWater;
@@ -54,7 +55,9 @@ public class Water : MonoBehaviour {
 			playerControl.SetStatus("isInWater", true);
 			//Sound
 			levelAudio.audioMain.volume *= 0.5f;
-			StartCoroutine(FadeSound("FadeIn"));
+			if(fadeSound != null) StopCoroutine(fadeSound);
+			fadeSound = FadeSound("FadeIn");
+			StartCoroutine(fadeSound);
 		}
 	}
 	void OnTriggerEnter2D(Collider2D other) {
@@ -78,6 +81,7 @@ public class Water : MonoBehaviour {
 		if(other.tag == "PlayerCheckAction"){
 			if(isInWater){
 				isInWater = false;
+				bool wasSwimming = playerControl.GetStatus("isInWater");
 				CancelInvoke("StartInWater");
 				playerRb.gravityScale = playerPreGravity;
 				playerRb.mass = playerPreMass;
@@ -89,8 +93,10 @@ public class Water : MonoBehaviour {
 				// went back in.
 				Invoke("SetCheckGroundFalse", 0.2f);
 				//Sound
-				levelAudio.audioMain.volume *= 2;
-				StartCoroutine(FadeSound("FadeOut"));
+				if(wasSwimming) levelAudio.audioMain.volume *= 2;
+				if(fadeSound != null) StopCoroutine(fadeSound);
+				fadeSound = FadeSound("FadeOut");
+				StartCoroutine(fadeSound);
 			}
 		}
 	}
