@@ -83,7 +83,7 @@ public class CameraFollow : MonoBehaviour
 	void FixedUpdate()
 	{	
 		// A target set to the camera itself disables following.
-		if (target != gameObject) 
+		if (target != null && target != gameObject) 
 		{ 
 			//if target is not in original place, set new speedfollow and zoom out
 			newSpeedFollow = speedFollow;
