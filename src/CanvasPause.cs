@@ -356,8 +356,8 @@ public class CanvasPause : MonoBehaviour {
             if (ApplicationData.currentLevelTextIntro != string.Empty) {
                 textObjectiveIndicator.GetComponent<Text>().text = ApplicationData.currentLevelTextIntro;
                 RectTransform textObjectiveTransf = textObjectiveIndicator.GetComponent<RectTransform>();
-                // Scale shrinks by 0.8 every time this runs, so repeated pauses keep reducing it.
-                textObjectiveTransf.localScale = textObjectiveTransf.localScale * 0.8f;
+                // The intro text is shown at 0.8 scale, however often the game is paused.
+                textObjectiveTransf.localScale = Vector3.one * 0.8f;
                 textObjectiveIndicator.GetComponent<Text>().resizeTextForBestFit = true;
             } else {
                 textObjectiveIndicator.GetComponent<Text>().text = "DEMO";
