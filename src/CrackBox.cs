@@ -80,7 +80,9 @@ public class CrackBox : MonoBehaviour {
 					}
 				}
 			} else {
-				// Touching before breaking is enabled pushes the player up at 4 units per second.
+				// Touching before breaking is enabled pushes the player up at 4 units per second. The
+				// body comes from the contact, as CanDestroy has not found it yet.
+				playerRb = other.gameObject.GetComponentInParent<Rigidbody2D>();
 				playerRb.velocity = new Vector2(playerRb.velocity.x,4.0f);
 			}
 		}

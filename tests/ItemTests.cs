@@ -249,9 +249,12 @@ public class ItemTests : GameTest
 		Assert.Equal(new Color(1, 1, 0, 0.5f), shine.color);
 		Run(0.2f);
 		Assert.Equal(new Color(1, 1, 1, 0.5f), shine.color);
+		Collision2D landing = new Collision2D(player.GetComponent<Collider2D>());
+		Rigidbody2D body = player.GetComponent<Rigidbody2D>();
+		box.SendMessage("OnCollisionEnter2D", landing);
+		Assert.Equal(4, body.velocity.y);
 		Run(0.7f);
 		Collider2D feet = player.transform.Find("ObjectCheckAttack").GetComponent<Collider2D>();
-		Rigidbody2D body = player.GetComponent<Rigidbody2D>();
 		body.velocity = new Vector2(0, 1);
 		box.SendMessage("OnTriggerEnter2D", feet);
 		Assert.True(box);
@@ -262,7 +265,6 @@ public class ItemTests : GameTest
 		Assert.True(body.velocity.y > 0);
 		Assert.Single(All<ItemHealth>());
 
-		Collision2D landing = new Collision2D(player.GetComponent<Collider2D>());
 		body.velocity = Vector2.zero;
 		for (int i = 0; i < 3; i++)
 		{
