@@ -58,10 +58,13 @@ public class TreeMy : MonoBehaviour {
 					isOnRope=false;
 				}
 			}
-			// After a 0.3 s pause the segment returns to its original offset and unlocks.
-			yield return new WaitForSeconds(0.3f);
-			RopeCollider2D[colliderIndex].offset=originalColliderPos[colliderIndex];
+			// The segment unlocks at once, so landing again sags it afresh; after a 0.3 s pause it
+			// returns to its original offset unless the player is back on the rope.
 			LockCoroutine[colliderIndex]=false;
+			yield return new WaitForSeconds(0.3f);
+			if(!isOnRope){
+				RopeCollider2D[colliderIndex].offset=originalColliderPos[colliderIndex];
+			}
 		}
 	}
 }

@@ -228,7 +228,7 @@ public class ItemTests : GameTest
 	[Fact]
 	public void PlatformsAndProps()
 	{
-		GameObject box = null, board = null, rope = null, ladder = null, star = null;
+		GameObject box = null, board = null, rope = null, tree = null, ladder = null, star = null;
 		LoadLevel("Level1_1", 3, level =>
 		{
 			box = Thing("CrackBox", level, new Vector3(0, 3, 0), typeof(CrackBox));
@@ -238,6 +238,7 @@ public class ItemTests : GameTest
 			Box(board, null, false);
 			rope = Thing("Rope", level, new Vector3(8, 0, 0), typeof(PlatformRope));
 			Box(rope, null, false);
+			tree = Thing("Tree", level, new Vector3(12, 0, 0), typeof(PolygonCollider2D), typeof(TreeMy));
 			ladder = Thing("Ladder", level, new Vector3(-8, 0, 0), typeof(Ladder));
 			star = Thing("Star", level, Vector3.zero);
 			star.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0.5f);
@@ -284,6 +285,15 @@ public class ItemTests : GameTest
 		Assert.True(ropeBox.offset.y < -50);
 		Run(0.3f);
 		Assert.Equal(0, ropeBox.offset.y);
+
+		Collider2D branch = tree.GetComponent<Collider2D>();
+		tree.SendMessage("OnCollisionStay2D", landing);
+		Run(0.1f);
+		tree.SendMessage("OnCollisionExit2D", landing);
+		Run(0.1f);
+		tree.SendMessage("OnCollisionStay2D", landing);
+		Run(0.25f);
+		Assert.InRange(branch.offset.y, -ApplicationData.walkOnRopeLenght, -0.05f);
 
 		GameObject block = Box(Thing("Stone", null, new Vector3(-8, 0, 0)), "CanPull").gameObject;
 		ladder.SendMessage("OnTriggerEnter2D", block.GetComponent<Collider2D>());
