@@ -90,8 +90,8 @@ public class CrackBox : MonoBehaviour {
 	private void MakeDestroy() {
 		if(!isDestroyed) {
 			isDestroyed = true;
-			// numRandomItem becomes the highest filled slot among 2 to 5; an empty slot in between
-			// can still be picked.
+			// numRandomItem becomes the highest filled slot among 2 to 5; an empty slot below it
+			// can still be picked and then drops nothing.
 			if(randomItem && giveItem2 != null) {
 				numRandomItem = 2;
 				if(giveItem3 != null) {
@@ -108,16 +108,16 @@ public class CrackBox : MonoBehaviour {
 				randomIndex = Random.Range(1,(numRandomItem + 1));
 				switch(randomIndex) {
 				case 1:
-					Instantiate(giveItem,transform.position,Quaternion.identity);
+					if(giveItem != null) Instantiate(giveItem,transform.position,Quaternion.identity);
 					break;
 				case 2:					
 					Instantiate(giveItem2,transform.position,Quaternion.identity);
 					break;
 				case 3:					
-					Instantiate(giveItem3,transform.position,Quaternion.identity);
+					if(giveItem3 != null) Instantiate(giveItem3,transform.position,Quaternion.identity);
 					break;
 				case 4:					
-					Instantiate(giveItem4,transform.position,Quaternion.identity);
+					if(giveItem4 != null) Instantiate(giveItem4,transform.position,Quaternion.identity);
 					break;
 				case 5:					
 					Instantiate(giveItem5,transform.position,Quaternion.identity);
