@@ -68,14 +68,14 @@ public class BalloonPlatform : MonoBehaviour {
 			v = Quaternion.AngleAxis(degreeSpeed * Time.deltaTime, Vector3.forward) * v;
 			transform.position = centerPosition + v;
 		} else if(isUp){
-			// Rises at twice the sinking speed until it reaches its start height, then rebuilds
-			// the orbit from there.
+			// Rises at twice the sinking speed until it reaches its start height, then restarts
+			// the orbit from its start point around the original centre.
 			if(transform.position.y<startYPos){
 				transform.position=new Vector2(startXPos,transform.position.y+(failSpeed*2));
 			}else{
 				isUp=false;
 				isEnable=true;
-				centerPosition=transform.position;
+				centerPosition=new Vector3(startXPos-radiusX,startYPos-radiusY,transform.position.z);
 				transform.position=new Vector3(centerPosition.x+radiusX,centerPosition.y+radiusY,centerPosition.z);
 				v=transform.position-centerPosition;
 			}
