@@ -15,6 +15,7 @@ public class Binoculars : MonoBehaviour{
 
 	bool lockAction;
 	bool showTextAlready;
+	IEnumerator fadeText;
 	public GameObject focus;
 	GameObject winItems;
 	GameObject containers;
@@ -129,7 +130,8 @@ public class Binoculars : MonoBehaviour{
 			showTextAlready = true;
 			textCaution.SetActive(true);
 			textCaution.GetComponent<Text>().text = "Touch B button to use binoculars.";
-			StartCoroutine(FadeInOutText(textCaution.GetComponent<Text>(), "in"));
+			fadeText = FadeInOutText(textCaution.GetComponent<Text>(), "in");
+			StartCoroutine(fadeText);
 			CancelInvoke ("HideText");
 			Invoke ("HideText", 3f);
 		}
@@ -157,7 +159,10 @@ public class Binoculars : MonoBehaviour{
 	}
 
 	void HideText(){
-		StartCoroutine(FadeInOutText(textCaution.GetComponent<Text>(), "out"));
+		// A fade-in still running is stopped, or the two fades would cancel each other out.
+		StopCoroutine(fadeText);
+		fadeText = FadeInOutText(textCaution.GetComponent<Text>(), "out");
+		StartCoroutine(fadeText);
 	}
 
 	/// <summary>
