@@ -15,6 +15,7 @@ public class BullTable : MonoBehaviour
     private Animator counterAnim;
     private AudioSource counterAudio;
     private LevelAudio levelAudio;
+    private IEnumerator dance;
 
     private float DirectX = 1F;
 
@@ -57,7 +58,13 @@ public class BullTable : MonoBehaviour
             if (!isEnable)
             {
                 StartCounter();
-                StartCoroutine(MakeDance());
+                // A loop still waiting from before the reset is stopped, so only one dances.
+                if (dance != null)
+                {
+                    StopCoroutine(dance);
+                }
+                dance = MakeDance();
+                StartCoroutine(dance);
             }
         }
     }
