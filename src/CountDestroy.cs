@@ -37,20 +37,20 @@ public class CountDestroy : MonoBehaviour {
 				yield return new WaitForSeconds(0.01f);
 				if(count == 1) {
 					transform.position = new Vector2(transform.position.x, transform.position.y - 0.03f);
-					transform.Rotate(new Vector3(transform.rotation.x - 1.3f,0,0));
+					transform.Rotate(new Vector3(-1.3f,0,0));
 				} else {
 					transform.position = new Vector2(transform.position.x, transform.position.y - 0.03f);
-					transform.Rotate(new Vector3(transform.rotation.x - 1.0f,0,0));
+					transform.Rotate(new Vector3(-1.0f,0,0));
 				}
 			}
 			for(int i = 0;i < 4;i++) {
 				yield return new WaitForSeconds(0.01f);
 				if(count == 1) {
 					transform.position = new Vector2(transform.position.x, transform.position.y + 0.03f);
-					transform.Rotate(new Vector3(transform.rotation.x + 1.3f,0,0));
+					transform.Rotate(new Vector3(1.3f,0,0));
 				} else {
 					transform.position = new Vector2(transform.position.x, transform.position.y + 0.03f);
-					transform.Rotate(new Vector3(transform.rotation.x + 1.0f,0,0));
+					transform.Rotate(new Vector3(1.0f,0,0));
 				}
 			}
 			lockDown = false;
@@ -79,7 +79,7 @@ public class CountDestroy : MonoBehaviour {
 			for(int i = 0;i < 30;i++) {
 				yield return new WaitForSeconds(0.02f);
 				transform.position = new Vector2(transform.position.x, transform.position.y - 0.05f);
-				transform.Rotate(new Vector3(transform.rotation.x - 4f,0,0));
+				transform.Rotate(new Vector3(-4f,0,0));
 			}
 			levelMain.DestroyWithParticle(this.gameObject,"ParticleGarbage",true);
 			lockDestory = false;
