@@ -160,7 +160,7 @@ public class Binoculars : MonoBehaviour{
 
 	void HideText(){
 		// A fade-in still running is stopped, or the two fades would cancel each other out.
-		StopCoroutine(fadeText);
+		if(fadeText != null) StopCoroutine(fadeText);
 		fadeText = FadeInOutText(textCaution.GetComponent<Text>(), "out");
 		StartCoroutine(fadeText);
 	}
