@@ -100,7 +100,7 @@ public class Doll : MonoBehaviour
 	{
 		// Only an item the player is still holding is released and reparented, so it stops
 		// colliding and follows the doll.
-		if (keyForUnlock.transform.parent.name == "ObjectCheckAction") 
+		if (keyForUnlock.transform.parent != null && keyForUnlock.transform.parent.name == "ObjectCheckAction") 
 		{
 			keyForUnlock.transform.GetComponentInParent<PlayerAction> ().MakeUnhold (keyForUnlock);
 

@@ -159,6 +159,30 @@ public class ItemTests : GameTest
 		Assert.Equal(2, hp.currentHealth);
 	}
 
+	[Fact]
+	public void GoalKeysFromTheGroundOrAMirroredSide()
+	{
+		GameObject doll = null, toy = null;
+		LoadLevel("Level1_1", 10, level =>
+		{
+			doll = Thing("Doll", level, new Vector3(2, 0, 0), typeof(Doll));
+			doll.GetComponent<Doll>().keyName = "Toy";
+			doll.GetComponent<Doll>().itemPoint = 1;
+			GameObject gift = Prefab("Gift");
+			foreach (string f in new[] { "giveItem1", "giveItem2", "giveItem3", "giveItem4", "giveItem5", "giveItem6", "giveItem7" })
+				typeof(Doll).GetField(f).SetValue(doll.GetComponent<Doll>(), gift);
+			toy = Thing("Toy", null, new Vector3(1, 0, 0), typeof(Rigidbody2D));
+			Box(toy, "CanHold", false);
+		});
+		Run(1);
+		// A key lying free at the scene's root is taken as well as a held one.
+		doll.SendMessage("OnTriggerEnter2D", toy.GetComponent<Collider2D>());
+		Run(1);
+		Assert.Equal("1/10", Hud);
+		Assert.False(toy);
+		Assert.Single(All<Transform>(), t => t.name == "Gift(Clone)");
+	}
+
 	/// <summary>A ticket booth group: checker (with its lock child), booth ticket and electric box.</summary>
 	static GameObject Booth(Transform level, float x, TicketChecker.modes mode)
 	{
