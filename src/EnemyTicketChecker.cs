@@ -36,7 +36,7 @@ public class EnemyTicketChecker : MonoBehaviour
 
         // If the player is holding the key, it is released through PlayerAction before being
         // reparented here.
-        if (keyForUnlock.transform.parent.name == "ObjectCheckAction")
+        if (keyForUnlock.transform.parent != null && keyForUnlock.transform.parent.name == "ObjectCheckAction")
         {
             keyForUnlock.transform.GetComponentInParent<PlayerAction>().MakeUnhold(keyForUnlock);
             keyForUnlock.transform.parent = this.gameObject.transform;

@@ -162,7 +162,7 @@ public class ItemTests : GameTest
 	[Fact]
 	public void GoalKeysFromTheGroundOrAMirroredSide()
 	{
-		GameObject doll = null, toy = null;
+		GameObject doll = null, toy = null, checker = null, ticket = null;
 		LoadLevel("Level1_1", 10, level =>
 		{
 			doll = Thing("Doll", level, new Vector3(2, 0, 0), typeof(Doll));
@@ -173,14 +173,22 @@ public class ItemTests : GameTest
 				typeof(Doll).GetField(f).SetValue(doll.GetComponent<Doll>(), gift);
 			toy = Thing("Toy", null, new Vector3(1, 0, 0), typeof(Rigidbody2D));
 			Box(toy, "CanHold", false);
+			checker = Thing("Checker", level, new Vector3(6, 0, 0), typeof(PolygonCollider2D), typeof(EnemyTicketChecker));
+			Make("Lock", checker.transform);
+			ticket = Thing("Ticket", null, new Vector3(5, 0, 0), typeof(Rigidbody2D));
+			Box(ticket, "CanHold", false);
+			checker.GetComponent<EnemyTicketChecker>().keyForUnlock = ticket;
 		});
 		Run(1);
 		// A key lying free at the scene's root is taken as well as a held one.
 		doll.SendMessage("OnTriggerEnter2D", toy.GetComponent<Collider2D>());
+		checker.SendMessage("OnTriggerEnter2D", ticket.GetComponent<Collider2D>());
 		Run(1);
 		Assert.Equal("1/10", Hud);
 		Assert.False(toy);
 		Assert.Single(All<Transform>(), t => t.name == "Gift(Clone)");
+		Assert.False(ticket);
+		Assert.Equal(0, checker.transform.childCount);
 	}
 
 	/// <summary>A ticket booth group: checker (with its lock child), booth ticket and electric box.</summary>
