@@ -24,7 +24,7 @@ public class DunkTankTarget : MonoBehaviour {
         mySR = gameObject.GetComponentInParent<SpriteRenderer>();
         // A negative x scale on the parent means the sprite is mirrored, so the target faces
         // right; zero counts as facing left.
-        facingRight = gameObject.GetComponentInParent<Transform>().localScale.x >= 0 ? false : true;
+        facingRight = transform.parent.localScale.x >= 0 ? false : true;
     }
 
     private void OnCollisionEnter2D(Collision2D other) {
