@@ -19,7 +19,7 @@ public class Target : MonoBehaviour {
 		levelMainAudio = GameObject.Find("LevelMain").GetComponent<LevelAudio>();
 		mySR=GetComponentInParent<SpriteRenderer>();
 		// A negative parent x scale means the target faces right.
-		facingRight=GetComponentInParent<Transform>().localScale.x>=0 ? false:true;
+		facingRight=transform.parent.localScale.x>=0 ? false:true;
 	}
 	
 	void OnCollisionEnter2D(Collision2D other) {

@@ -162,7 +162,7 @@ public class ItemTests : GameTest
 	[Fact]
 	public void GoalKeysFromTheGroundOrAMirroredSide()
 	{
-		GameObject doll = null, toy = null, checker = null, ticket = null, tank = null, ball = null;
+		GameObject doll = null, toy = null, checker = null, ticket = null, tank = null, ball = null, card = null, dart = null;
 		LoadLevel("Level1_1", 10, level =>
 		{
 			doll = Thing("Doll", level, new Vector3(2, 0, 0), typeof(Doll));
@@ -183,6 +183,11 @@ public class ItemTests : GameTest
 			Thing("DunkTarget", tank.transform, new Vector3(-2, 0, 0), typeof(DunkTankTarget)).GetComponent<DunkTankTarget>().KeyName = "Ball";
 			ball = Thing("Ball", level, new Vector3(-1.5f, 0, 0), typeof(Rigidbody2D));
 			Box(ball, "CanHold", false);
+			card = Thing("TargetCard", level, new Vector3(-6, 0, 0));
+			card.transform.localScale = new Vector3(-1, 1, 1);
+			Thing("Target", card.transform, new Vector3(-6, 0, 0), typeof(Target)).GetComponent<Target>().KeyName = "Dart";
+			dart = Thing("Dart", level, new Vector3(-5.5f, 0, 0), typeof(Rigidbody2D));
+			Box(dart, "CanHold", false);
 		});
 		Run(1);
 		// A key lying free at the scene's root is taken as well as a held one.
@@ -190,13 +195,15 @@ public class ItemTests : GameTest
 		checker.SendMessage("OnTriggerEnter2D", ticket.GetComponent<Collider2D>());
 		// A target under a mirrored sprite faces right, so a key from its right counts.
 		tank.transform.Find("DunkTarget").SendMessage("OnCollisionEnter2D", new Collision2D(ball.GetComponent<Collider2D>()));
+		card.transform.Find("Target").SendMessage("OnCollisionEnter2D", new Collision2D(dart.GetComponent<Collider2D>()));
 		Run(1);
-		Assert.Equal("2/10", Hud);
+		Assert.Equal("3/10", Hud);
 		Assert.False(toy);
 		Assert.Single(All<Transform>(), t => t.name == "Gift(Clone)");
 		Assert.False(ticket);
 		Assert.Equal(0, checker.transform.childCount);
 		Assert.False(ball); Assert.False(tank.activeSelf);
+		Assert.False(dart); Assert.False(card);
 	}
 
 	/// <summary>A ticket booth group: checker (with its lock child), booth ticket and electric box.</summary>
