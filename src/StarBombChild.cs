@@ -30,7 +30,7 @@ public class StarBombChild : MonoBehaviour {
 					        other.gameObject.name.IndexOf ("pike")!=-1){
 						// A collider without its own sprite is treated as part of a larger object,
 						// so the parent is destroyed instead.
-						if(other.gameObject.GetComponent<SpriteRenderer>()==null && other.transform.parent.gameObject!=null){
+						if(other.gameObject.GetComponent<SpriteRenderer>()==null && other.transform.parent!=null){
 							levelMain.DestroyWithParticle(other.transform.parent.gameObject, "ParticleCard", true);
 						}
 						else {
