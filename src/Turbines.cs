@@ -41,8 +41,8 @@ public class Turbines : MonoBehaviour {
 			 levelMain.DestroyWithParticle(transform.parent.gameObject, "ParticleShiny", true);
 		}
 		if(!isEnable){
-			// Invoke is queued on every fixed step while disabled, and each call sets isEnable
-			// back to true.
+			// Invoke is queued on every fixed step while disabled; the first call sets isEnable
+			// back to true and cancels the rest.
 			Invoke("MakeEnable", 0.5f);
 		}
 	}
@@ -50,5 +50,6 @@ public class Turbines : MonoBehaviour {
 	void MakeEnable()
 	{
 		isEnable=true;
+		CancelInvoke("MakeEnable");
 	}
 }
