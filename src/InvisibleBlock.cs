@@ -42,8 +42,8 @@ public class InvisibleBlock : MonoBehaviour
 			{
 				MakeEnable();			
 			}
-			lastIsEnable = ApplicationData.isInvisibleBlockEnable;
 		}
+		lastIsEnable = ApplicationData.isInvisibleBlockEnable;
 
 		if (isEnable)
 		{

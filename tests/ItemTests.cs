@@ -229,7 +229,7 @@ public class ItemTests : GameTest
 	[Fact]
 	public void TicketsOpenRides()
 	{
-		GameObject sky = null, invisible = null, haunted = null, platform = null, door = null;
+		GameObject sky = null, invisible = null, haunted = null, platform = null, door = null, block = null;
 		LoadLevel("Level1_1", 3, level =>
 		{
 			sky = Booth(level, 0, TicketChecker.modes.SkyLift);
@@ -237,6 +237,7 @@ public class ItemTests : GameTest
 			haunted = Booth(level, -6, TicketChecker.modes.HauntedHouse);
 			Thing("InvisibleBlockBaseLight", level, Vector3.zero).GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
 			platform = Thing("Platform", level, new Vector3(0, -3, 0), typeof(PlatformHVMovement));
+			block = Thing("InvisibleBlock", level, new Vector3(6, -3, 0), typeof(InvisibleBlock));
 			door = Thing("DoorHauntedHouse", level, new Vector3(-8, 0, 0), typeof(Animator), typeof(AudioSource), typeof(PolygonCollider2D), typeof(Door));
 			Make("DoorKey", door.transform);
 			Make("Enter", door.transform);
@@ -270,6 +271,14 @@ public class ItemTests : GameTest
 		Run(1.1f);
 		Assert.False(door.GetComponent<PolygonCollider2D>().isTrigger);
 		Assert.False(door.GetComponent<Animator>().GetBool("toOpenDoor"));
+
+		// The flags go off, as a level's start sets them, and on again: the rides start again.
+		ApplicationData.isInvisibleBlockEnable = false;
+		Run(12);
+		Assert.Equal(0f, block.GetComponent<SpriteRenderer>().color.a);
+		ApplicationData.isInvisibleBlockEnable = true;
+		Run(1.5f);
+		Assert.Equal(1f, block.GetComponent<SpriteRenderer>().color.a);
 	}
 
 	[Fact]
