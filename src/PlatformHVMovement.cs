@@ -66,8 +66,8 @@ public class PlatformHVMovement : MonoBehaviour
 			if(this.lastIsEnable == false && ApplicationData.isSkyLiftEnable){
 				this.MakeEnable();
 			}
-			this.lastIsEnable = ApplicationData.isSkyLiftEnable;
 		}
+		this.lastIsEnable = ApplicationData.isSkyLiftEnable;
 		
 		// move object
 		if(this.isEnable){

@@ -273,11 +273,15 @@ public class ItemTests : GameTest
 		Assert.False(door.GetComponent<Animator>().GetBool("toOpenDoor"));
 
 		// The flags go off, as a level's start sets them, and on again: the rides start again.
+		ApplicationData.isSkyLiftEnable = false;
 		ApplicationData.isInvisibleBlockEnable = false;
 		Run(12);
+		Vector3 stopped = platform.transform.position;
 		Assert.Equal(0f, block.GetComponent<SpriteRenderer>().color.a);
+		ApplicationData.isSkyLiftEnable = true;
 		ApplicationData.isInvisibleBlockEnable = true;
 		Run(1.5f);
+		Assert.NotEqual(stopped, platform.transform.position);
 		Assert.Equal(1f, block.GetComponent<SpriteRenderer>().color.a);
 	}
 
