@@ -64,6 +64,7 @@ public class PlatformHVMovement : MonoBehaviour
 			// Re-enables only on the false to true change of the sky lift flag, so a platform
 			// stopped by invisibility is not restarted every step.
 			if(this.lastIsEnable == false && ApplicationData.isSkyLiftEnable){
+				this.CancelInvoke("MakeDisable");
 				this.MakeEnable();
 			}
 		}

@@ -229,7 +229,7 @@ public class ItemTests : GameTest
 	[Fact]
 	public void TicketsOpenRides()
 	{
-		GameObject sky = null, invisible = null, haunted = null, platform = null, door = null, block = null;
+		GameObject sky = null, invisible = null, haunted = null, platform = null, lift = null, door = null, block = null;
 		LoadLevel("Level1_1", 3, level =>
 		{
 			sky = Booth(level, 0, TicketChecker.modes.SkyLift);
@@ -237,6 +237,8 @@ public class ItemTests : GameTest
 			haunted = Booth(level, -6, TicketChecker.modes.HauntedHouse);
 			Thing("InvisibleBlockBaseLight", level, Vector3.zero).GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
 			platform = Thing("Platform", level, new Vector3(0, -3, 0), typeof(PlatformHVMovement));
+			lift = Thing("Lift", level, new Vector3(0, -6, 0), typeof(PlatformHVMovement));
+			lift.GetComponent<PlatformHVMovement>().stopOnInvisible = false;
 			block = Thing("InvisibleBlock", level, new Vector3(6, -3, 0), typeof(InvisibleBlock));
 			door = Thing("DoorHauntedHouse", level, new Vector3(-8, 0, 0), typeof(Animator), typeof(AudioSource), typeof(PolygonCollider2D), typeof(Door));
 			Make("DoorKey", door.transform);
@@ -271,6 +273,11 @@ public class ItemTests : GameTest
 		Run(1.1f);
 		Assert.False(door.GetComponent<PolygonCollider2D>().isTrigger);
 		Assert.False(door.GetComponent<Animator>().GetBool("toOpenDoor"));
+
+		// A lift that runs off screen too, given its ticket within 5 s of the start, outlives the stops it queued before.
+		Vector3 at = lift.transform.position;
+		Run(0.1f);
+		Assert.NotEqual(at, lift.transform.position);
 
 		// The flags go off, as a level's start sets them, and on again: the rides start again.
 		ApplicationData.isSkyLiftEnable = false;
