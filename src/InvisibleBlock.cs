@@ -40,6 +40,7 @@ public class InvisibleBlock : MonoBehaviour
 		{
 			if (!lastIsEnable && ApplicationData.isInvisibleBlockEnable)
 			{
+				CancelInvoke("MakeDisable");
 				MakeEnable();			
 			}
 		}

@@ -290,6 +290,12 @@ public class ItemTests : GameTest
 		Run(1.5f);
 		Assert.NotEqual(stopped, platform.transform.position);
 		Assert.Equal(1f, block.GetComponent<SpriteRenderer>().color.a);
+		// Off and on again within 5 s: the block drops the stops it queued meanwhile and keeps its cycle.
+		ApplicationData.isInvisibleBlockEnable = false;
+		Run(2);
+		ApplicationData.isInvisibleBlockEnable = true;
+		Run(10);
+		Assert.Equal(1f, block.GetComponent<SpriteRenderer>().color.a);
 	}
 
 	[Fact]
