@@ -87,9 +87,10 @@ public class InvisibleBlock : MonoBehaviour
 		sp.color = new Color (1,1,1,0);
 		this.gameObject.layer = LayerMask.NameToLayer("viewport");
 		yield return new WaitForSeconds(hidePeriod);
-		// The show/hide loop continues only while enabled; MakeDisable resets isAlreadyBegin so
-		// Update restarts it later.
+		// The show/hide loop continues only while enabled; else it clears isAlreadyBegin so Update
+		// restarts it later, and a block enabled again before this point keeps this one loop.
 		if (isEnable) StartCoroutine(MakeShow());
+		else isAlreadyBegin = false;
 	}
 	
 	//-----------------------------------------------------------------------------------------------------
@@ -101,7 +102,6 @@ public class InvisibleBlock : MonoBehaviour
 	private void MakeDisable()
 	{
 		isEnable 	   = false;
-		isAlreadyBegin = false;
 		timeCount      = 0;
 	}
 

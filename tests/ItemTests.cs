@@ -296,6 +296,13 @@ public class ItemTests : GameTest
 		ApplicationData.isInvisibleBlockEnable = true;
 		Run(10);
 		Assert.Equal(1f, block.GetComponent<SpriteRenderer>().color.a);
+		// Stopped mid-cycle off screen and back in view before that cycle ends: one cycle runs, hidden half the time.
+		block.SendMessage("OnBecameInvisible");
+		Run(7.5f);
+		block.SendMessage("OnBecameVisible");
+		int hidden = 0;
+		for (int i = 0; i < 300; i++) { Run(0.02f); if (block.GetComponent<SpriteRenderer>().color.a <= 0) hidden++; }
+		Assert.InRange(hidden, 120, 180);
 	}
 
 	[Fact]
