@@ -23,8 +23,8 @@ public class EnemyBird : MonoBehaviour {
         myRb = GetComponent<Rigidbody2D>();
 
         if (myRb.velocity.x < 0) { moveForceX *= -1; }
-        // The sprite is flipped once at spawn to face the travel direction.
-        transform.localScale = new Vector3(-1.0f * transform.localScale.x, transform.localScale.y, transform.localScale.z);
+        // The unflipped art faces left, so the sprite is flipped at spawn only to fly right.
+        if (moveForceX > 0) transform.localScale = new Vector3(-1.0f * transform.localScale.x, transform.localScale.y, transform.localScale.z);
 
         Invoke("MakeFlip", flipTime);
     }

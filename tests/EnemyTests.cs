@@ -81,7 +81,7 @@ public class EnemyTests : GameTest
 	[Fact]
 	public void WalkerTurnsAtLedgeAndWallStopsOffScreenAndFliersMove()
 	{
-		GameObject penguin = null, monkey = null, hourse = null, plane = null;
+		GameObject penguin = null, monkey = null, hourse = null, plane = null, bird = null;
 		BoxCollider2D ground = null;
 		Level(t =>
 		{
@@ -95,6 +95,8 @@ public class EnemyTests : GameTest
 			hourse = Body("Hourse", 0, -8, typeof(Hourse));
 			Make("CheckGround", hourse.transform, typeof(BoxCollider2D), typeof(SimpleCheckGround)).GetComponent<BoxCollider2D>().isTrigger = true;
 			plane = Body("Plane", 0, 8, typeof(EnemyPlane));
+			bird = Body("Bird", 20, 12, typeof(EnemyBird));
+			bird.GetComponent<Rigidbody2D>().velocity = new Vector2(-1, 0);
 		});
 		Rigidbody2D rb = penguin.GetComponent<Rigidbody2D>();
 		Walk(0.5f, penguin, plane);
@@ -106,6 +108,7 @@ public class EnemyTests : GameTest
 		Walk(0.5f, penguin);
 		Assert.True(rb.velocity.x > 0 && penguin.transform.position.x > 11);
 		Assert.True(plane.transform.position.x < -2);
+		Assert.True(bird.transform.position.x < 19 && bird.transform.localScale.x > 0);
 		Walk(1.5f, penguin);
 		Assert.True(rb.velocity.x < 0 && penguin.transform.position.x < 14.1f);
 		Walk(3, penguin);
