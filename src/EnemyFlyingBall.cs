@@ -143,7 +143,7 @@ public class EnemyFlyingBall : MonoBehaviour
 			isPlayerOnAbove = (transform.position.y > target.transform.position.y) ? false : true;
 
 			iDirectX = (isPlayerOnRight) ? -1 : 1;
-			iDirectY = isPlayerOnAbove ? 1 : -1;
+			iDirectY = isPlayerOnAbove ? -1 : 1;
 		}
 		else if (ownPosX < minXBound) {
 			iDirectX = 1;

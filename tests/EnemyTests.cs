@@ -81,7 +81,7 @@ public class EnemyTests : GameTest
 	[Fact]
 	public void WalkerTurnsAtLedgeAndWallStopsOffScreenAndFliersMove()
 	{
-		GameObject penguin = null, monkey = null, hourse = null, plane = null, bird = null;
+		GameObject penguin = null, monkey = null, hourse = null, plane = null, bird = null, ball = null;
 		BoxCollider2D ground = null;
 		Level(t =>
 		{
@@ -97,6 +97,7 @@ public class EnemyTests : GameTest
 			plane = Body("Plane", 0, 8, typeof(EnemyPlane));
 			bird = Body("Bird", 20, 12, typeof(EnemyBird));
 			bird.GetComponent<Rigidbody2D>().velocity = new Vector2(-1, 0);
+			ball = Body("FlyingBall", -4, -1, typeof(EnemyFlyingBall));
 		});
 		Rigidbody2D rb = penguin.GetComponent<Rigidbody2D>();
 		Walk(0.5f, penguin, plane);
@@ -138,6 +139,10 @@ public class EnemyTests : GameTest
 		horseRb.velocity = Vector2.zero;
 		Run(0.3f);
 		Assert.Equal(Vector2.zero, horseRb.velocity);
+
+		ball.SendMessage("OnBecameVisible");
+		Run(0.1f);
+		Assert.True(ball.transform.position.x > -4 && ball.transform.position.y < -1);
 	}
 
 	[Fact]
