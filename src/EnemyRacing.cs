@@ -101,7 +101,7 @@ public class EnemyRacing : MonoBehaviour
             // moves the rival until it finishes.
             isEnable = false;           
             // This is the x reached at the obstacle. The retry loop below ends only once x is more
-            // than 1 unit past it, or on a win.
+            // than 1 unit past it in the race direction, or on a win.
             maxXPos = transform.position.x;
 
             if (isGrounded)
@@ -129,7 +129,7 @@ public class EnemyRacing : MonoBehaviour
             // after each jump, so each pair of flips cancels.
             ranVal = UnityEngine.Random.value;
 
-            while (transform.position.x < maxXPos + 1 && !isWin)
+            while ((transform.position.x - maxXPos) * iDirect < 1 && !isWin)
             {
                 numTry++;
 

@@ -274,5 +274,17 @@ public class EnemyTests : GameTest
 		Assert.Equal("0/3", Hud);
 		Assert.Equal(0, Player.GetComponent<PlayerHealth>().currentHealth);
 		Assert.Equal("TRY AGAIN", board.text);
+
+		Level(t =>
+		{
+			Block("Track", 10, 4, 20, 1);
+			Block("Wall", 14, 5.5f, 0.4f, 2);
+			rival = Body("TukTukGirl", 18, 5, typeof(Animator), typeof(EnemyRacing));
+			rival.GetComponent<EnemyRacing>().facingRightOnStart = false;
+		});
+		rival.SendMessage("OnBecameVisible");
+		Walk(3, rival);
+		float run = rival.GetComponent<Rigidbody2D>().velocity.x;
+		Assert.True(rival.transform.position.x < 13.5f && run < 0 && run > -5);
 	}
 }
