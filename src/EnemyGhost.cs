@@ -207,6 +207,10 @@ public class EnemyGhost : MonoBehaviour
 				iDirectY = 1;
 				isLazyMove = true;
 			}
+
+			// The bounce drifts for delayLazyTime, then chase and sway take over again.
+			isEnable = false;
+			StartCoroutine(DelayLeftRight());
 		}
 	}
 

@@ -81,7 +81,7 @@ public class EnemyTests : GameTest
 	[Fact]
 	public void WalkerTurnsAtLedgeAndWallStopsOffScreenAndFliersMove()
 	{
-		GameObject penguin = null, monkey = null, hourse = null, plane = null, bird = null, ball = null;
+		GameObject penguin = null, monkey = null, hourse = null, plane = null, bird = null, ball = null, ghost = null;
 		BoxCollider2D ground = null;
 		Level(t =>
 		{
@@ -98,6 +98,8 @@ public class EnemyTests : GameTest
 			bird = Body("Bird", 20, 12, typeof(EnemyBird));
 			bird.GetComponent<Rigidbody2D>().velocity = new Vector2(-1, 0);
 			ball = Body("FlyingBall", -4, -1, typeof(EnemyFlyingBall));
+			ghost = Body("Ghost", 20, -5, typeof(EnemyGhost));
+			Block("PlatformSolid", 21, -5, 1, 1).tag = "PlatformSolid";
 		});
 		Rigidbody2D rb = penguin.GetComponent<Rigidbody2D>();
 		Walk(0.5f, penguin, plane);
@@ -143,6 +145,11 @@ public class EnemyTests : GameTest
 		ball.SendMessage("OnBecameVisible");
 		Run(0.1f);
 		Assert.True(ball.transform.position.x > -4 && ball.transform.position.y < -1);
+
+		ghost.SendMessage("OnBecameVisible");
+		ghost.SendMessage("OnCollisionEnter2D", new Collision2D(GameObject.Find("PlatformSolid").GetComponent<Collider2D>()));
+		Run(3);
+		Assert.True(ghost.transform.position.x > 18.5f);
 	}
 
 	[Fact]
