@@ -126,8 +126,9 @@ public class EnemyMole : MonoBehaviour
 
 			curPosY = transform.position.y;
 
-			// ...Mole attack only somewhere around below bottom.
-			if (curPosY >= minPosY + 0.2f && curPosY <= minPosY + 0.25f)
+			// ...Mole attack only somewhere around below bottom. The window is as wide as one 0.1
+			// step, so every pass up or down lands in it.
+			if (curPosY >= minPosY + 0.2f && curPosY <= minPosY + 0.3f)
 			{
 				if (directY > 0)
 				{

@@ -177,9 +177,13 @@ public class EnemyTests : GameTest
 	[Fact]
 	public void ShootersAndHazards()
 	{
-		GameObject cannon = null, tnt = null, explosion = null, water = null, bomb = null;
+		GameObject cannon = null, tnt = null, explosion = null, water = null, bomb = null, mole = null;
 		Level(t =>
 		{
+			GameObject hole = MakeSprite("MoleHole", 3, 1, null, typeof(OneItemHaveManyPoint));
+			hole.GetComponent<OneItemHaveManyPoint>().havePoint = 2;
+			hole.transform.position = new Vector3(-5, -2, 0);
+			mole = MakeSprite("Mole", 1, 1.06f, hole.transform, typeof(BoxCollider2D), typeof(EnemyMole));
 			cannon = Make("Cannon", typeof(AudioSource), typeof(EnemyCannon));
 			cannon.transform.position = new Vector3(5, -5, 0);
 			Make("GunTip", cannon.transform).transform.localPosition = new Vector3(0, 1, 0);
@@ -203,6 +207,11 @@ public class EnemyTests : GameTest
 		Run(10);
 		Assert.False(tnt);
 		Assert.NotEmpty(All<ParticleSystem>());
+
+		for (int i = 0; i < 400 && mole.transform.position.y < -2.05f; i++) Run(0.02f);
+		Player.GetComponent<Rigidbody2D>().velocity = new Vector2(0, -8);
+		mole.SendMessage("OnTriggerEnter2D", Sensor);
+		Assert.Equal("1/3", Hud);
 
 		PlayerHealth health = Player.GetComponent<PlayerHealth>();
 		Collider2D body = Player.GetComponent<Collider2D>();
