@@ -80,7 +80,8 @@ public class IceCreamMan : MonoBehaviour
 			yield return new WaitForSeconds(0.4f);
 			myAnim.SetFloat("speed", 0);
 			yield return new WaitForSeconds(waitTime);
-			myAnim.SetFloat("speed", 1);
+			// A vendor disabled off screen meanwhile stays frozen until OnBecameVisible.
+			if (isEnable) myAnim.SetFloat("speed", 1);
 		}
 	}
 

@@ -260,6 +260,14 @@ public class EnemyTests : GameTest
 		Assert.Equal(Vector2.zero, scoops[1].GetComponent<Rigidbody2D>().velocity);
 		Run(1);
 		Assert.Empty(All<IceCream>());
+
+		vendor.SendMessage("OnBecameInvisible");
+		Run(4.8f);
+		vendor.SendMessage("ThrowIceCream");
+		Run(2);
+		Assert.Equal(0, vendor.GetComponent<Animator>().GetFloat("speed"));
+		vendor.SendMessage("OnBecameVisible");
+		Assert.Equal(1, vendor.GetComponent<Animator>().GetFloat("speed"));
 	}
 
 	[Fact]
