@@ -170,7 +170,8 @@ public class EnemyGhost : MonoBehaviour
 	void OnBecameVisible ()
 	{
 		CancelInvoke("MakeDisable");
-		isEnable = true;
+		// A turn pause in progress ends by enabling movement itself.
+		if (!LockCoroutine) isEnable = true;
 	}
 
 

@@ -107,7 +107,8 @@ public class EnemyPenguin : MonoBehaviour
     void OnBecameVisible()
     {
         CancelInvoke("MakeDisable");
-        isEnable = true;
+        // A turn pause in progress ends by enabling movement itself.
+        if (!LockCoroutine) isEnable = true;
         if (!isStartWithKinematic) { enemyRb.isKinematic = false; }
     }
 

@@ -98,7 +98,8 @@ public class EnemyRabbit : MonoBehaviour
     void OnBecameVisible()
     {
         CancelInvoke("MakeDisable");
-        isEnable = true;
+        // A turn pause in progress ends by enabling movement itself.
+        if (!LockCoroutine) isEnable = true;
     }
 
     void CheckGroundedBlocked()

@@ -111,7 +111,8 @@ public class EnemyRat : MonoBehaviour
     private void OnBecameVisible()
     {
         CancelInvoke("MakeDisable");
-        isEnable = true;
+        // A turn pause in progress ends by enabling movement itself.
+        if (!LockCoroutine) isEnable = true;
 
         if (!isStartWithKinematic)
             enemyRb.isKinematic = false;
