@@ -15,7 +15,8 @@ public class EnemyRacing : MonoBehaviour
     private bool isGrounded;
     private bool isCurrentOnGrounded;
     private bool isBlocked;
-    private bool isEnable;
+    private bool isEnable = true;
+    private bool isDamaged;
     private bool isWin;
     private float myHalfWidth, myHalfHeight;
     private int numTry;
@@ -231,8 +232,10 @@ public class EnemyRacing : MonoBehaviour
     private IEnumerator AnimDamage()
     {
         isEnable = false;
+        isDamaged = true;
         levelMainAudio.PlaySound("audioMiniDamage");
-        enemyRb.velocity = new Vector2(-5, -2);
+        // Knocked back against the race direction.
+        enemyRb.velocity = new Vector2(-5 * iDirect, -2);
         yield return new WaitForSeconds(0.3f);
         playerHealth.SetStatus("canDamage", true);
         lockReflex = false;
@@ -246,6 +249,7 @@ public class EnemyRacing : MonoBehaviour
             yield return new WaitForSeconds(0.2f);
         }
 
+        isDamaged = false;
         isEnable = true;
     }
 
@@ -306,7 +310,8 @@ public class EnemyRacing : MonoBehaviour
     {
         CancelInvoke("Warp");
         CancelInvoke("MakeDisable");
-        isEnable = true;
+        // A jump or knockback in progress ends by enabling the run itself.
+        if (!LockCoroutine && !isDamaged) isEnable = true;
     }
 
     private void CheckGroundedBlocked()
