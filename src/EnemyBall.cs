@@ -10,15 +10,15 @@ public class EnemyBall : MonoBehaviour {
 
     public bool stopOnInvisible = true;
     private float forceY = 3.0f;
-    private bool isEnable = true;
+    private bool isEnable;
 
 	/// <summary>
-	/// With stopOnInvisible the ball stays inert until first seen; OnBecameVisible then enables it
-	/// and kicks it up.
+	/// With stopOnInvisible the ball stays inert until first seen, even when that is reported before
+	/// Start; OnBecameVisible then enables it and kicks it up.
 	/// </summary>
 	void Start () {
         myRb = GetComponent<Rigidbody2D>();
-        if (stopOnInvisible == true) { isEnable = false; }
+        if (stopOnInvisible == false) { isEnable = true; }
     }
 
     private void OnCollisionEnter2D(Collision2D collisionOther)
