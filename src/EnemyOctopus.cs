@@ -61,6 +61,7 @@ public class EnemyOctopus : MonoBehaviour
     {
         // Kinematic while paused so it hangs in place instead of falling off-screen.
         enemyRb.isKinematic = true;
+        enemyRb.velocity = Vector2.zero;
         isEnable = false;
     }
 
