@@ -8,7 +8,7 @@ public class EnemyPumpkin : MonoBehaviour
     public bool stopOnInvisible = true;
     private float moveForceX = 3f;
     private float moveForceY = 7f;
-    private float ranVal;
+    private float ranVal = 1f;
     private bool isEnable = true;
     private int iDirectX = 1;
     private Rigidbody2D enemyRb;
@@ -50,8 +50,8 @@ public class EnemyPumpkin : MonoBehaviour
     {
         CancelInvoke("MakeDisable");
         isEnable = true;
-        // ranVal is 0 until the first collision, so a resume before any bounce sets velocity to
-        // zero.
+        // ranVal is 1 until the first collision, so a resume before any bounce repeats the
+        // initial toss.
         enemyRb.velocity = new Vector2(iDirectX * ranVal * moveForceX, ranVal * moveForceY);
     }
 }
