@@ -41,7 +41,7 @@ public class CloneBackground : MonoBehaviour {
 			// Clone i sits (i + 1) widths to the right, so clone 0 touches the original's right
 			// edge.
 			objectNewBackground.transform.position = new Vector3(transform.position.x + (mySize.x) * (i + 1),transform.position.y,transform.position.z);
-			SpriteRenderer objectNewBackgroundSR = objectNewBackground.AddComponent<SpriteRenderer>() as SpriteRenderer;
+			SpriteRenderer objectNewBackgroundSR = objectNewBackground.AddComponent<SpriteRenderer>();
 			objectNewBackgroundSR.sprite = GetComponent<SpriteRenderer>().sprite;
 			objectNewBackgroundSR.sortingOrder = GetComponent<SpriteRenderer>().sortingOrder;
 			// ถ้ามีค่า (ทดลอง) กำหนดสีพื้นหลังไว้ ให้เอาสีนี้ด้วย (เพราะไม่อยากสร้าง Prefab ใหม่)

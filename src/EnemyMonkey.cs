@@ -41,7 +41,7 @@ public class EnemyMonkey : MonoBehaviour
         iDirect = facingRightOnStartValue;
         facingRight = (iDirect > 0) ? true : false;
         if (target == null)
-        { target = GameObject.Find("Player") as GameObject; }
+        { target = GameObject.Find("Player"); }
         enemyRb = gameObject.GetComponent<Rigidbody2D>();
         SpriteRenderer spriteRenderer = GetComponent<SpriteRenderer>();
         myHalfWidth = spriteRenderer.bounds.extents.x;

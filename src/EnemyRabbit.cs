@@ -36,7 +36,7 @@ public class EnemyRabbit : MonoBehaviour
         myHalfWidth = spriteRenderer.bounds.extents.x;
         myHalfHeight = spriteRenderer.bounds.extents.y;
         if (target == null)
-        { target = GameObject.FindGameObjectWithTag("Player") as GameObject; }
+        { target = GameObject.FindGameObjectWithTag("Player"); }
         if (stopOnInvisible) { isEnable = false; }
     }
 

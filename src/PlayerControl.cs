@@ -948,7 +948,7 @@ public class PlayerControl : MonoBehaviour
 		checkObject.transform.parent = gameObject.transform;
 		checkObject.transform.position = gameObject.transform.position;
 
-		BoxCollider2D objCheckGround = checkObject.AddComponent<BoxCollider2D>() as BoxCollider2D;
+		BoxCollider2D objCheckGround = checkObject.AddComponent<BoxCollider2D>();
 		objCheckGround.isTrigger = true;
 		objCheckGround.offset = new Vector2(-1*playerColliderOffsetX,-myHeight/2-0.03f);
 		objCheckGround.size = new Vector2(myWidth*0.25f,0.03f);
@@ -960,7 +960,7 @@ public class PlayerControl : MonoBehaviour
 		checkObjectJumpThrough.transform.parent = gameObject.transform;
 		checkObjectJumpThrough.transform.position = gameObject.transform.position;
 
-		BoxCollider2D checkObjectJumpThroughCollider = checkObjectJumpThrough.AddComponent<BoxCollider2D>() as BoxCollider2D;
+		BoxCollider2D checkObjectJumpThroughCollider = checkObjectJumpThrough.AddComponent<BoxCollider2D>();
 		checkObjectJumpThroughCollider.isTrigger = true;
 		// This sensor is slightly lower (0.05) and wider (0.3 of the width) than the ground
 		// sensor.
@@ -974,7 +974,7 @@ public class PlayerControl : MonoBehaviour
 		objCheckAction.transform.position = gameObject.transform.position;
 		objCheckAction.tag="PlayerCheckAction";
 
-		BoxCollider2D objCheckAtkRange = objCheckAction.AddComponent<BoxCollider2D>() as BoxCollider2D;
+		BoxCollider2D objCheckAtkRange = objCheckAction.AddComponent<BoxCollider2D>();
 		objCheckAtkRange.isTrigger = true;
 		// facingValue is fixed at Start. After that the action box turns with Flip through the
 		// parent rotation.
@@ -988,7 +988,7 @@ public class PlayerControl : MonoBehaviour
 		checkObjectAttack.transform.parent = gameObject.transform;
 		checkObjectAttack.transform.position = gameObject.transform.position;
 
-		BoxCollider2D checkObjectAttackCollider = checkObjectAttack.AddComponent<BoxCollider2D>() as BoxCollider2D;
+		BoxCollider2D checkObjectAttackCollider = checkObjectAttack.AddComponent<BoxCollider2D>();
 		checkObjectAttackCollider.isTrigger = true;
 		checkObjectAttackCollider.offset = new Vector2(-1*playerColliderOffsetX,-myHeight/2+0.02f);
 		checkObjectAttackCollider.size = new Vector2(myWidth*0.3f,0.03f);
@@ -1019,19 +1019,19 @@ public class PlayerControl : MonoBehaviour
 		float posY = penWdith/2 + boOffsetH - boIncreaseH; 
 		float boY = (penWdith/2 + boOffsetH - boIncreaseH)/2- (penWdith/2)/2 ; 
 
-		BoxCollider2D playerBox = gameObject.AddComponent<BoxCollider2D>() as BoxCollider2D;
+		BoxCollider2D playerBox = gameObject.AddComponent<BoxCollider2D>();
 
 		playerBox.size = new Vector2(touchWdith,    newHeight);
 		playerBox.offset = new Vector2(0,boY);
 		playerBox.sharedMaterial = MaterialNoFriction;
 
 
-		CircleCollider2D playerCirCleUp = gameObject.AddComponent<CircleCollider2D>() as CircleCollider2D;
+		CircleCollider2D playerCirCleUp = gameObject.AddComponent<CircleCollider2D>();
 		playerCirCleUp.radius = penWdith/2;
 		playerCirCleUp.offset =new Vector2(0, posY -myHeight/2);
 		playerCirCleUp.sharedMaterial = MaterialNoFriction;
 
-		CircleCollider2D playerCirCleDown = gameObject.AddComponent<CircleCollider2D>() as CircleCollider2D;
+		CircleCollider2D playerCirCleDown = gameObject.AddComponent<CircleCollider2D>();
 		playerCirCleDown.radius = penWdith/2;
 		playerCirCleDown.offset =new Vector2(0, boY + newHeight/2);
 		playerCirCleDown.sharedMaterial = MaterialNoFriction;

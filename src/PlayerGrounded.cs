@@ -8,7 +8,7 @@ public class PlayerGrounded : MonoBehaviour {
 	private PlayerControl instancePlayerControl;
 
 	private void Awake() {
-		instancePlayerControl = GetComponentInParent<PlayerControl>() as PlayerControl;
+		instancePlayerControl = GetComponentInParent<PlayerControl>();
 	}
 
 	void OnTriggerStay2D(Collider2D other) {
