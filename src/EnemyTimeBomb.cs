@@ -112,7 +112,7 @@ public class EnemyTimeBomb : MonoBehaviour
     private IEnumerator FadeInOutText(Text myText, string inOrOut)
     {
             // Ten steps of 0.1, one every 0.1 s, move alpha between 0 and 1 over 1 s.
-            float changeAlpha = (inOrOut == "in") ? 0.1f : -0.1f;
+            float changeAlpha;
 
             if (inOrOut == "in")
             {

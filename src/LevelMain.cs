@@ -117,8 +117,7 @@ public class LevelMain : MonoBehaviour
         // 99 means random: Range(1, 4) on ints excludes 4, so the result is 1, 2 or 3.
         if (weatherSelect == 99)
         {
-            int randomW = UnityEngine.Random.Range(1, 4);
-            weatherSelect = randomW;
+            weatherSelect = UnityEngine.Random.Range(1, 4);
         }
 
         // Bonus rounds always use plain weather, whatever was saved.
@@ -546,8 +545,7 @@ public class LevelMain : MonoBehaviour
     }
     void GotoSceneSelectLevel()
     {
-        string gotoScene = "Lobby";
-        ApplicationData.GoToScene(gotoScene);
+        ApplicationData.GoToScene("Lobby");
     }
     /// <summary>
     /// Clears the duplicate guard 0.5 s after DestroyWithParticle sets it.

@@ -268,8 +268,7 @@ public class PlayerControl : MonoBehaviour
 				{
 					// The upper bound of the int overload of Random.Range is exclusive, so the
 					// result is 1, 2 or 3.
-					int charSelect = Random.Range(1,4);
-					playerSelect = charSelect;
+					playerSelect = Random.Range(1,4);
 				}
 			}
 		}
