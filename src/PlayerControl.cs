@@ -563,10 +563,10 @@ public class PlayerControl : MonoBehaviour
 			}
 
 			//MakeSit
-			CircleCollider2D obj1 = GetComponents<CircleCollider2D>()[0];
-			CircleCollider2D obj2 = GetComponents<CircleCollider2D>()[1];
-			// The first circle becomes a trigger while sitting, so it no longer blocks overhead.
-			obj1.isTrigger = howMake;
+			CircleCollider2D playerCircleBottom = GetComponents<CircleCollider2D>()[0];
+			CircleCollider2D playerCircleTop = GetComponents<CircleCollider2D>()[1];
+			// The bottom circle becomes a trigger while sitting, so it no longer collides.
+			playerCircleBottom.isTrigger = howMake;
 
 			BoxCollider2D boxMain = GetComponent<BoxCollider2D>();
 
@@ -580,14 +580,14 @@ public class PlayerControl : MonoBehaviour
 
 			if(howMake)
 			{
-				objectCheckGround.localPosition = new Vector2(0,obj1.radius-0.2f);
-				objectCheckGroundJumpThrough.localPosition = new Vector2(0,obj1.radius-0.2f);
-				objectCheckAttack.localPosition = new Vector2(0,obj1.radius);
+				objectCheckGround.localPosition = new Vector2(0,playerCircleBottom.radius-0.2f);
+				objectCheckGroundJumpThrough.localPosition = new Vector2(0,playerCircleBottom.radius-0.2f);
+				objectCheckAttack.localPosition = new Vector2(0,playerCircleBottom.radius);
 
 				boxMain.size = new Vector2(boxMain.size.x,boxMain.size.y-newBoxReduceHeight);
 				boxMain.offset = new Vector2(boxMain.offset.x,boxMain.offset.y-newDownY);
 
-				obj2.offset = new Vector2(obj2.offset.x,obj2.offset.y-newDownY-newBoxReduceHeight/2);
+				playerCircleTop.offset = new Vector2(playerCircleTop.offset.x,playerCircleTop.offset.y-newDownY-newBoxReduceHeight/2);
 
 			}
 			else
@@ -603,7 +603,7 @@ public class PlayerControl : MonoBehaviour
 				boxMain.size = new Vector2(boxMain.size.x,boxMain.size.y+newBoxReduceHeight);
 				boxMain.offset = new Vector2(boxMain.offset.x,boxMain.offset.y+newDownY);
 
-				obj2.offset = new Vector2(obj2.offset.x,obj2.offset.y+newDownY+newBoxReduceHeight/2);
+				playerCircleTop.offset = new Vector2(playerCircleTop.offset.x,playerCircleTop.offset.y+newDownY+newBoxReduceHeight/2);
 
 
 			}
@@ -912,9 +912,9 @@ public class PlayerControl : MonoBehaviour
 		// The object is turned 180 degrees about y instead of flipping the scale, so child sensors
 		// and colliders mirror too.
 		facingRight = !facingRight;
-		Vector3 biggerTmp = transform.eulerAngles;
-		biggerTmp.y += 180;
-		transform.eulerAngles = biggerTmp;
+		Vector3 angles = transform.eulerAngles;
+		angles.y += 180;
+		transform.eulerAngles = angles;
 	}
 
 	public void CheckGrounded(bool isGroundedStatus)
@@ -973,12 +973,12 @@ public class PlayerControl : MonoBehaviour
 		objCheckAction.transform.position = gameObject.transform.position;
 		objCheckAction.tag="PlayerCheckAction";
 
-		BoxCollider2D objCheckAtkRange = objCheckAction.AddComponent<BoxCollider2D>();
-		objCheckAtkRange.isTrigger = true;
+		BoxCollider2D objCheckActionRange = objCheckAction.AddComponent<BoxCollider2D>();
+		objCheckActionRange.isTrigger = true;
 		// facingValue is fixed at Start. After that the action box turns with Flip through the
 		// parent rotation.
-		objCheckAtkRange.offset = new Vector2(facingValue*0.2f,-(myHeight*0.3f)/2);
-		objCheckAtkRange.size = new Vector2(myWidth/2,myHeight*0.65f);
+		objCheckActionRange.offset = new Vector2(facingValue*0.2f,-(myHeight*0.3f)/2);
+		objCheckActionRange.size = new Vector2(myWidth/2,myHeight*0.65f);
 
 
 		objCheckAction.AddComponent<PlayerAction>();
@@ -1025,15 +1025,15 @@ public class PlayerControl : MonoBehaviour
 		playerBox.sharedMaterial = MaterialNoFriction;
 
 
-		CircleCollider2D playerCirCleUp = gameObject.AddComponent<CircleCollider2D>();
-		playerCirCleUp.radius = penWdith/2;
-		playerCirCleUp.offset =new Vector2(0, posY -myHeight/2);
-		playerCirCleUp.sharedMaterial = MaterialNoFriction;
+		CircleCollider2D playerCircleBottom = gameObject.AddComponent<CircleCollider2D>();
+		playerCircleBottom.radius = penWdith/2;
+		playerCircleBottom.offset =new Vector2(0, posY -myHeight/2);
+		playerCircleBottom.sharedMaterial = MaterialNoFriction;
 
-		CircleCollider2D playerCirCleDown = gameObject.AddComponent<CircleCollider2D>();
-		playerCirCleDown.radius = penWdith/2;
-		playerCirCleDown.offset =new Vector2(0, boY + newHeight/2);
-		playerCirCleDown.sharedMaterial = MaterialNoFriction;
+		CircleCollider2D playerCircleTop = gameObject.AddComponent<CircleCollider2D>();
+		playerCircleTop.radius = penWdith/2;
+		playerCircleTop.offset =new Vector2(0, boY + newHeight/2);
+		playerCircleTop.sharedMaterial = MaterialNoFriction;
 
 	}
 
