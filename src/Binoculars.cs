@@ -170,17 +170,17 @@ public class Binoculars : MonoBehaviour{
 	/// so the steps land near the other end.
 	/// </summary>
 	IEnumerator FadeInOutText(Text myText, string inOrOut) {
-		float waitSec;
+		float changeAlpha;
 		if(inOrOut == "in"){
-			waitSec = 0.1f;
+			changeAlpha = 0.1f;
 			myText.color = new Color(myText.color.r, myText.color.g, myText.color.b, 0.0f);
 		}
 		else{ 
-			waitSec = -0.1f;
+			changeAlpha = -0.1f;
 			myText.color = new Color(myText.color.r, myText.color.g, myText.color.b, 1f);
 		}
 		for(int i = 0; i < 10; i++){
-			myText.color = new Color(myText.color.r, myText.color.g, myText.color.b, myText.color.a + waitSec);
+			myText.color = new Color(myText.color.r, myText.color.g, myText.color.b, myText.color.a + changeAlpha);
 			yield return new WaitForSeconds(0.1f);
 		}
 		// Float steps may not land on exactly 0, so anything below half counts as faded out and

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class BossPlatformJumpThrough : MonoBehaviour {
 
-    private Rigidbody2D playerRb;
+    private Rigidbody2D bodyRb;
     private bool makeFalling;
     private bool isOverlap;
     private Collider2D otherOverlap;
@@ -12,7 +12,7 @@ public class BossPlatformJumpThrough : MonoBehaviour {
 
     void Start()
     {
-        playerRb = GetComponentInParent<Rigidbody2D>();
+        bodyRb = GetComponentInParent<Rigidbody2D>();
         enemyRb = transform.parent.gameObject.GetComponent<Rigidbody2D>();
     }
 
@@ -42,7 +42,7 @@ public class BossPlatformJumpThrough : MonoBehaviour {
         {
             // Only while not rising fast (below 4) is the platform made passable; a fast upward
             // body keeps it solid.
-            if (playerRb.velocity.y < 4)
+            if (bodyRb.velocity.y < 4)
             {
                 if (LayerMask.LayerToName(other.gameObject.layer) == "PlatformJumpThrough")
                 {

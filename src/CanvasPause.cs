@@ -285,19 +285,19 @@ public class CanvasPause : MonoBehaviour {
             string roundWinText = string.Empty;
             // Each round owns three slots in roundPlayerWins: round 2 uses indices 4, 5 and 6.
             int sumCurrentRoundWins = (ApplicationData.roundTime - 1) * 3;
-            int prev = ApplicationData.roundPlayerPoints[ApplicationData.roundTime, 1];
-            int next = ApplicationData.roundPlayerPoints[ApplicationData.roundTime, 2];
-            int next2 = ApplicationData.roundPlayerPoints[ApplicationData.roundTime, 3];
+            int p1Points = ApplicationData.roundPlayerPoints[ApplicationData.roundTime, 1];
+            int p2Points = ApplicationData.roundPlayerPoints[ApplicationData.roundTime, 2];
+            int p3Points = ApplicationData.roundPlayerPoints[ApplicationData.roundTime, 3];
             // Only players listed in allPlayer can win; ties mark every tied player.
-            if (ApplicationData.allPlayer.IndexOf("[1]") != -1 && prev >= next && prev >= next2) {
+            if (ApplicationData.allPlayer.IndexOf("[1]") != -1 && p1Points >= p2Points && p1Points >= p3Points) {
                 roundWinText = "P1";
                 ApplicationData.roundPlayerWins[sumCurrentRoundWins + 1] = 1;
             }
-            if (ApplicationData.allPlayer.IndexOf("[2]") != -1 && next >= prev && next >= next2) {
+            if (ApplicationData.allPlayer.IndexOf("[2]") != -1 && p2Points >= p1Points && p2Points >= p3Points) {
                 roundWinText += ",P2";
                 ApplicationData.roundPlayerWins[sumCurrentRoundWins + 2] = 2;
             }
-            if (ApplicationData.allPlayer.IndexOf("[3]") != -1 && next2 >= next && next2 >= prev) {
+            if (ApplicationData.allPlayer.IndexOf("[3]") != -1 && p3Points >= p2Points && p3Points >= p1Points) {
                 roundWinText += ",P3";
                 ApplicationData.roundPlayerWins[sumCurrentRoundWins + 3] = 3;
             }

@@ -26,7 +26,7 @@ public class EnemyBossAI : MonoBehaviour {
 	public float seeingLengthY = 7f;
 	int facingRightOnStartValue;
 	int iDirect;
-	bool isWillLossGrounded;
+	bool isGroundAhead;
 	bool isGrounded;
 	bool isBlocked;
 	bool isDead;
@@ -153,9 +153,7 @@ public class EnemyBossAI : MonoBehaviour {
 			CheckGroundedBlocked ();
 			if (isDead == false)
 				CheckIsDead ();
-			// The name reads backwards: this flag is true while there is ground ahead, so false
-			// means the boss is in the air or at a ledge.
-			if (isWillLossGrounded == false) {
+			if (isGroundAhead == false) {
 				if (GetComponent<Rigidbody2D>().velocity.y < -2) {
 					enemyAnimator.SetBool ("toFall", true);
 					enemyAnimator.SetBool ("toJump", false);
@@ -188,9 +186,9 @@ public class EnemyBossAI : MonoBehaviour {
 					if(isInJumping == false) iDirect = (isPlayerOnRight == true ? 1 : -1 );
 					// At a ledge or wall, DelayJump jumps; while it is already running the
 					// LockCoroutine flag makes further starts return at once.
-					if (isWillLossGrounded == false || isBlocked == true) StartCoroutine (DelayJump ());
+					if (isGroundAhead == false || isBlocked == true) StartCoroutine (DelayJump ());
 				} else {
-					if (isWillLossGrounded == false || isBlocked == true ) {
+					if (isGroundAhead == false || isBlocked == true ) {
 						// When the player is not in sight the boss turns back at ledges and walls,
 						// so it patrols its platform.
 						iDirect *= -1;
@@ -248,7 +246,7 @@ public class EnemyBossAI : MonoBehaviour {
 			LockCoroutine = true;
 			if (isBlocked == true)
 				isMotionEnable = false;
-			if (Random.value > jumpChanceRandom || isBlocked == true || isWillLossGrounded == false) {
+			if (Random.value > jumpChanceRandom || isBlocked == true || isGroundAhead == false) {
 				if (isGrounded == true) {
 					MakeJump ();
 					isInJumping = true;
@@ -464,7 +462,7 @@ public class EnemyBossAI : MonoBehaviour {
 		//Check ColliderUnderNext
 		Vector2 lineCastPosWillGround = new Vector2 (transform.position.x + (myHalfWidth) * iDirect, transform.position.y - (myHalfHeight) - 0.1f);
 		Vector2 lineCastPosWillGround2 = new Vector2 (transform.position.x + (myHalfWidth + 0.1f) * iDirect, transform.position.y - (myHalfHeight) - 0.1f);
-		isWillLossGrounded = Physics2D.Linecast (lineCastPosWillGround, lineCastPosWillGround2);
+		isGroundAhead = Physics2D.Linecast (lineCastPosWillGround, lineCastPosWillGround2);
 		//Check Collider Left Right
 		Vector2 lineCastPosLeftRight = new Vector2 (transform.position.x + (myHalfWidth + 0.2f) * iDirect, transform.position.y - (myHalfHeight) + 1f);
 		Vector2 lineCastPosLeftRight2 = new Vector2 (transform.position.x + (myHalfWidth + 0.2f) * iDirect, transform.position.y + myHalfHeight);

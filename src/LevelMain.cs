@@ -157,12 +157,12 @@ public class LevelMain : MonoBehaviour
     void MakeGuard()
     {
         GameObject viewport = GameObject.Find("Viewport");
-        GameObject pSolid = new GameObject();
-        pSolid.name = "AreaGuard";
-        pSolid.AddComponent<GuardReflexSide>();
-        pSolid.tag = "PlatformSolid";
+        GameObject areaGuard = new GameObject();
+        areaGuard.name = "AreaGuard";
+        areaGuard.AddComponent<GuardReflexSide>();
+        areaGuard.tag = "PlatformSolid";
 
-        var guardSideL = pSolid.AddComponent<BoxCollider2D>();
+        var guardSideL = areaGuard.AddComponent<BoxCollider2D>();
         // The side walls are twice the viewport's height (4 × half-height), so a jump near the
         // edge cannot get past them.
         guardSideL.size = new Vector2(1, viewport.GetComponent<SpriteRenderer>().bounds.extents.y * 4);
@@ -170,20 +170,20 @@ public class LevelMain : MonoBehaviour
         // For example, a viewport centred at x=0 with half-width 10 puts the wall centre at -10.5.
         guardSideL.offset = new Vector2(viewport.transform.position.x - viewport.GetComponent<SpriteRenderer>().bounds.extents.x - 0.5f, viewport.transform.position.y);
 
-        var guardSideR = pSolid.AddComponent<BoxCollider2D>();
+        var guardSideR = areaGuard.AddComponent<BoxCollider2D>();
         guardSideR.size = new Vector2(1, viewport.GetComponent<SpriteRenderer>().bounds.extents.y * 4);
         guardSideR.offset = new Vector2(viewport.transform.position.x + viewport.GetComponent<SpriteRenderer>().bounds.extents.x + 0.5f, viewport.transform.position.y);
 
-        var guardHigh = pSolid.AddComponent<BoxCollider2D>();
+        var guardHigh = areaGuard.AddComponent<BoxCollider2D>();
         guardHigh.size = new Vector2(viewport.GetComponent<SpriteRenderer>().bounds.extents.x * 2, 1);
         // The roof's offset is a full height above the centre, one half-height above the top edge.
         guardHigh.offset = new Vector2(viewport.transform.position.x, viewport.transform.position.y + viewport.GetComponent<SpriteRenderer>().bounds.size.y);
 
-        GameObject pSolid2 = new GameObject();
-        pSolid2.name = "GroundGuard";
-        pSolid2.AddComponent<GuardReflexGround>();
-        pSolid2.tag = "Enemy";
-        var guardLow = pSolid2.AddComponent<BoxCollider2D>();
+        GameObject groundGuard = new GameObject();
+        groundGuard.name = "GroundGuard";
+        groundGuard.AddComponent<GuardReflexGround>();
+        groundGuard.tag = "Enemy";
+        var guardLow = groundGuard.AddComponent<BoxCollider2D>();
         // The ground strip is 1 unit narrower than the viewport, and it sits 3 units below the
         // bottom edge.
         guardLow.size = new Vector2(viewport.GetComponent<SpriteRenderer>().bounds.extents.x * 2 - 1, 1);
