@@ -523,7 +523,7 @@ public class LevelMain : MonoBehaviour
         }
 
         // Wind spawns at the camera's right edge (orthographic half-height × aspect = half-width),
-        // one unit nearer the camera in z.
+        // at z 0, as the Vector2 drops the z given.
         Vector2 windPos = new Vector3(cameraToFollow.transform.position.x + cameraToFollow.orthographicSize * cameraToFollow.aspect, cameraToFollow.transform.position.y, cameraToFollow.transform.position.z - 1);
         weather = Instantiate(windy, windPos, Quaternion.identity);
     }
